@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[System.Serializable]
+public class Planet {
+	public GameObject Planet3D;
+	public GameObject PlanetInfoUI;
+}
