@@ -6,6 +6,7 @@
  */
 using System.Collections.Generic;
 using UnityEngine;
+using GameManager = OnLineGameManager;
 
 public class HintManager : MonoBehaviour
 {

@@ -11,7 +11,7 @@ using TMPro;
 using OneSignalPush.MiniJSON;
 using UnityEngine.Events;
 using SimpleJSON;
-using OnlinePlayClasses;
+using static OnlinePlayClasses;
 
 public class TwoTokenGame : MonoBehaviour
 {
@@ -1839,9 +1839,8 @@ public class TwoTokenGame : MonoBehaviour
         // top of the restored board.
         for (int i = 0; i < rootObject.table.users.Count; i++)
         {
-            // tokens[3] is read here, so this condition depends on the server sending at least
-            // four token entries per user.
-            if (rootObject.table.users[i].is_left && rootObject.table.users[i].is_done && rootObject.table.users[i].tokens[3] < 56)
+            // The last token is read here; a two-token user has two token entries.
+            if (rootObject.table.users[i].is_left && rootObject.table.users[i].is_done && rootObject.table.users[i].tokens[rootObject.table.users[i].tokens.Count - 1] < 56)
             {
                 UIPlayer[i].LeftImage.gameObject.SetActive(true);
                 Game[i].ISAvailable = false;

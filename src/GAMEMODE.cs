@@ -1,0 +1,5 @@
+// The kind of game the lobby starts.
+public enum GAMEMODE
+{
+    ONLINE
+}
