@@ -131,6 +131,7 @@ public class FaceBookManager : MonoBehaviour
             GetProfile(); 
         }
         IsLoggedIn = FB.IsLoggedIn;
+        FB.GetAppLink(DealWithAppLink);
     }
 
     void SetOnHide(bool isGameShown)
@@ -207,6 +208,7 @@ public class FaceBookManager : MonoBehaviour
         if (result.Error == null)
         {
             ProfilePic = result.Texture;
+            DisplayUserPic(result);
         }
         if (TitleScreen.Instance != null)
         {

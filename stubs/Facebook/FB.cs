@@ -20,7 +20,7 @@ namespace Facebook.Unity
         }
 
         // Stand-in settings (not SDK API): the user who signs in, the friends, how dialogs end.
-        public static string UserId, FirstName, LastName, Name, Email;
+        public static string UserId, FirstName, LastName, Name, Email, AppLink;
         public static List<Friend> Friends;
         public static FBOutcome LoginOutcome, ShareOutcome;
         // Stand-in records: each call in order, e.g. "Init", "API GET /me?fields=name", "API POST me/scores score=57".
@@ -38,7 +38,7 @@ namespace Facebook.Unity
         /// <summary>Back to the default user and outcomes, not initialized, logged out, no records.</summary>
         public static void Reset()
         {
-            UserId = "1000000000000001"; FirstName = "Test"; LastName = "User"; Name = "Test User"; Email = "test.user@example.com";
+            UserId = "1000000000000001"; FirstName = "Test"; LastName = "User"; Name = "Test User"; Email = "test.user@example.com"; AppLink = "https://example.com/app";
             Friends = new List<Friend> { new Friend("1000000000000002", "Ann", "Lee"), new Friend("1000000000000003", "Ravi", "Shah") };
             LoginOutcome = FBOutcome.Success; ShareOutcome = FBOutcome.Success;
             Calls = new List<string>(); GrantedPermissions = new List<string>();
@@ -50,6 +50,12 @@ namespace Facebook.Unity
             Calls.Add("Init");
             IsInitialized = true;
             if (onInitComplete != null) onInitComplete();
+        }
+
+        public static void GetAppLink(FacebookDelegate<IAppLinkResult> callback)
+        {
+            Calls.Add("GetAppLink");
+            callback(new FBResult(new Dictionary<string, object> { { "url", AppLink } }) { Url = AppLink });
         }
 
         public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)

@@ -36,8 +36,9 @@ namespace Facebook.Unity
     /// <summary>
     /// The answer the stand-in gives: a success carries a dictionary (RawResult is its JSON), a failure an Error text.
     /// </summary>
-    internal sealed class FBResult : IGraphResult, ILoginResult, IShareResult, IAppRequestResult
+    internal sealed class FBResult : IGraphResult, ILoginResult, IShareResult, IAppRequestResult, IAppLinkResult
     {
+        public string Url { get; set; }
         public string Error { get; private set; }
         public bool Cancelled { get; private set; }
         public string RawResult { get; private set; }
