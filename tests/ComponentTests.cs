@@ -1,10 +1,12 @@
 // The lobby's and boot's components as their scenes place them: sounds, the warning dialog, the loading HUD,
-// the swipe menu, and the layout helpers on a canvas.
+// the swipe menu; and the small scripts a scene holds, added as a scene would place them, fields set.
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using Object = UnityEngine.Object;
 
 public class ComponentTests : EngineTest
 {
@@ -48,7 +50,7 @@ public class ComponentTests : EngineTest
         Assert.Equal(("clipYourTurn", 0.2f), (sound.ADSExtra.clip.name, sound.ADSExtra.volume));
         sound.PlayOtherTurn();
         Assert.Equal(("clipOtherTurn", 0.7f), (sound.ADSExtra.clip.name, sound.ADSExtra.volume));
-        var vocals = new (System.Action play, string clip)[]
+        var vocals = new (Action play, string clip)[]
         {
             (sound.PlayYouMissIt, "clipYouMissit"), (sound.Play6Dice1, "clipSoGood"), (sound.Play6Dice2, "clipSoGood2"),
             (sound.PlayOhNo, "clipOhNo"), (sound.PlayBeQuick, "clipBeQuick"), (sound.PlayTokenTurn, "clipTokenTurn")
@@ -152,7 +154,7 @@ public class ComponentTests : EngineTest
         Assert.True(hud.Hud.activeSelf);
 
         // Each hide cancels the time-out.
-        var hides = new (System.Action hide, string text)[] { (hud.HudHide, "Again"), (hud.HudHideFailed, "Failed"), (hud.HudHideSuccess, "Sccuess") };
+        var hides = new (Action hide, string text)[] { (hud.HudHide, "Again"), (hud.HudHideFailed, "Failed"), (hud.HudHideSuccess, "Sccuess") };
         foreach (var h in hides)
         {
             hud.ShowHud("Again");
@@ -218,6 +220,276 @@ public class ComponentTests : EngineTest
         Assert.True(menu.NextButton.interactable);
         Assert.Same(menu.SpriteActiveDots, menu.Dots[1].sprite);
         Assert.Equal(3, SoundManager.Instance.ADSButtons.PlayCount);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    // Builds an inactive object with component T, lets set fill its fields, then wakes it as a scene load does.
+    static T Place<T>(Action<T> set = null, Transform parent = null) where T : Component
+    {
+        GameObject go = new GameObject(typeof(T).Name);
+        go.SetActive(false);
+        if (parent != null) go.transform.SetParent(parent);
+        T c = go.AddComponent<T>();
+        set?.Invoke(c);
+        go.SetActive(true);
+        return c;
+    }
+
+    static List<string> CaptureLog()
+    {
+        List<string> log = new List<string>();
+        Debug.Logged += log.Add;
+        return log;
+    }
+
+    // Six frames at speed 2.5 give 0.1 s a frame; the loop waits 1 s more. The animation has just started.
+    static void Drive(dynamic anim, Func<object> shown, object[] frames)
+    {
+        Engine.Run(0.25f);
+        Assert.Same(frames[1], shown());
+        anim.PauseAnimation();
+        Engine.Run(1f);
+        Assert.Same(frames[1], shown());
+        anim.ResumeAnimation();
+        Engine.Run(0.15f);
+        Assert.Same(frames[2], shown());
+        anim.StopAnimation();
+        Engine.Run(0.5f);
+        Assert.Same(frames[2], shown());
+        anim.StartAnimation();
+        Assert.Same(frames[0], shown());
+        Engine.Run(0.65f);
+        Assert.Same(frames[5], shown());
+        Engine.Run(0.9f);
+        Assert.Same(frames[5], shown());
+        Engine.Run(0.2f);
+        Assert.Same(frames[0], shown());
+        anim.doLoopAnimation = false;
+        Engine.Run(2f);
+        Assert.Same(frames[5], shown());
+    }
+
+    [Fact]
+    public void FrameAnimationsPlayPauseResumeStopAndLoop()
+    {
+        Sprite[] sprites = new Sprite[6];
+        Texture2D[] textures = new Texture2D[6];
+        for (int i = 0; i < 6; i++)
+        {
+            sprites[i] = Scenes.Blank("frame " + i);
+            textures[i] = new Texture2D(2, 2);
+        }
+        SpriteRenderer sprite = null;
+        FramesAnimation flip = Place<FramesAnimation>(a =>
+        {
+            sprite = a.gameObject.AddComponent<SpriteRenderer>();
+            (a.textureArray, a.rendererDelegate, a.DoAutoStart, a.AnimationSpeed, a.delayBetweenLoop) = (sprites, sprite, true, 2.5f, 1f);
+        });
+        Assert.Equal(FramesAnimation.AnimationState.PLAYING, flip.currentAnimationState);
+        Drive(flip, () => sprite.sprite, sprites);
+        flip.gameObject.SetActive(false);
+        Assert.Same(sprites[0], sprite.sprite);
+        Assert.Equal(FramesAnimation.AnimationState.NONE, flip.currentAnimationState);
+
+        // The texture flip-book on a material shared with another renderer, then on its own.
+        Material shared = new Material(Shader.Find("Standard"));
+        Renderer other = new GameObject("other").AddComponent<Renderer>();
+        other.sharedMaterial = shared;
+        Renderer body = null;
+        FramesAnimationX flipX = Place<FramesAnimationX>(a =>
+        {
+            body = a.gameObject.AddComponent<Renderer>();
+            body.sharedMaterial = shared;
+            (a.textureArray, a.rendererDelegate, a.AnimationSpeed, a.delayBetweenLoop) = (textures, body, 2.5f, 1f);
+        });
+        Engine.Run(0.5f);
+        Assert.Null(shared.mainTexture);
+        flipX.StartAnimation();
+        Assert.Same(textures[0], other.sharedMaterial.mainTexture);
+        Drive(flipX, () => other.sharedMaterial.mainTexture, textures);
+        flipX.useSharedMaterial = false;
+        flipX.StopAnimation();
+        flipX.StartAnimation();
+        Engine.Run(0.25f);
+        Assert.Same(textures[1], body.material.mainTexture);
+        Assert.Same(textures[5], shared.mainTexture);
+        flipX.gameObject.SetActive(false);
+        Assert.Equal(FramesAnimationX.AnimationState.NONE, flipX.currentAnimationState);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void PopRotateWheelAndPrizeHandleMove()
+    {
+        OnOffAnimation pop = Place<OnOffAnimation>(a => a.ScaleFactor = 2f);
+        Assert.Equal(Vector3.zero, pop.transform.localScale);
+        Engine.Run(0.2f);
+        Assert.InRange(pop.transform.localScale.x, 0.1f, 1.9f);
+        Engine.Run(0.4f);
+        Assert.Equal(new Vector3(2, 2, 2), pop.transform.localScale);
+        pop.gameObject.SetActive(false);
+        Assert.Equal(Vector3.zero, pop.transform.localScale);
+
+        RotateObj spin = Place<RotateObj>(r => r._Speed = 90f);
+        Engine.Run(1f);
+        Assert.InRange(spin.transform.eulerAngles.z, 88f, 90.5f);
+
+        RotateWheel wheel = Place<RotateWheel>(w => w._Speed = 10f);
+        Engine.Run(0.5f);
+        Assert.InRange(wheel._Speed, 1.01f, 9.9f);
+        Assert.True(RunUntil(() => wheel._Speed == 0f, 30f));
+        Assert.InRange(wheel.transform.eulerAngles.z, 89f, 90f);
+
+        // The A key swings the handle from 90 to 70 degrees over 1 / speed = 10 s.
+        GameObject handle = new GameObject("handle");
+        Place<randomPrize>(p => p.movingHandle = handle);
+        Engine.Step();
+        Input.SimulateKeyDown(KeyCode.A);
+        Engine.Step();
+        Engine.Run(5f);
+        Assert.InRange(handle.transform.eulerAngles.z, 79.5f, 80.5f);
+        Engine.Run(5.1f);
+        Assert.Equal(70f, handle.transform.eulerAngles.z, 3);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void CanvasResizeResizeAndRepositionFollowTheScreen()
+    {
+        Scenes.StartScene(1);
+        Engine.Step();
+        Assert.Equal(0.5f, Object.FindObjectOfType<CanvasScaler>().matchWidthOrHeight);
+        Screen.SetResolution(1080, 2340, true);
+        try
+        {
+            SceneManager.LoadScene(1);
+            Engine.Step();
+            Engine.Step();
+            Assert.Equal(0.35f, Object.FindObjectOfType<CanvasScaler>().matchWidthOrHeight, 4);
+
+            // The lobby's camera shows one unit a pixel.
+            Resize background = Place<Resize>();
+            Assert.Equal(new Vector3(1080, 2340, 1), background.transform.localScale);
+            Camera.main.orthographicSize = 5;
+            background.Doresize();
+            Assert.Equal(new Vector3(10f * 1080 / 2340, 10, 1), background.transform.localScale);
+
+            RepositionX moved = Place<RepositionX>(r => (r.Reposition, r.transform.localPosition) = (true, new Vector3(3, 7, 0)));
+            RepositionX kept = Place<RepositionX>(r => r.transform.localPosition = new Vector3(3, 7, 0));
+            Engine.Run(0.04f);
+            Assert.Equal(3f, moved.transform.localPosition.x);
+            Engine.Run(0.04f);
+            Assert.Equal(new Vector3(1080f / 2340 * 3 / 1.33333f, 7, 0), moved.transform.localPosition);
+            Assert.Equal(new Vector3(3, 7, 0), kept.transform.localPosition);
+        }
+        finally
+        {
+            Screen.SetResolution(1080, 1920, true);
+        }
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void BezierSplineFillsItsLineAndCurvePointsDrawGizmos()
+    {
+        List<GameObject> points = new List<GameObject>();
+        foreach (Vector2 at in new[] { new Vector2(0, 0), new Vector2(2, 0), new Vector2(2, 2), new Vector2(4, 2) })
+        {
+            points.Add(new GameObject("point"));
+            points[points.Count - 1].transform.position = at;
+        }
+        LineRenderer line = null;
+        Bezier_Spline spline = Place<Bezier_Spline>(b => (line, b.controlPoints, b.width) = (b.gameObject.AddComponent<LineRenderer>(), points, 0.5f));
+        LineRenderer two = null;
+        Place<Bezier_Spline>(b => (two, b.controlPoints) = (b.gameObject.AddComponent<LineRenderer>(), points.GetRange(0, 2)));
+        Engine.Step();
+        Assert.Equal("Unlit/Color", line.material.shader.name);
+        Assert.Equal((40, 0.5f), (line.positionCount, line.startWidth));
+        Assert.Equal(new Vector3(1, 0, 0), line.GetPosition(0));
+        Assert.Equal(new Vector3(2, 1, 0), line.GetPosition(20));
+        Assert.Equal(new Vector3(3, 2, 0), line.GetPosition(39));
+        Assert.Equal(new Vector3(1.75f, 0.25f, 0), line.GetPosition(10));
+        Assert.Equal(0, two.positionCount);
+
+        // A missing control point leaves the line as it was.
+        Object.Destroy(points[0]);
+        Engine.Step();
+        points[3].transform.position = new Vector3(8, 2, 0);
+        Engine.Step();
+        Assert.Equal(new Vector3(3, 2, 0), line.GetPosition(39));
+
+        CurvedLineRenderer curve = Place<CurvedLineRenderer>(c => c.gameObject.AddComponent<LineRenderer>());
+        CurvedLinePoint shown = Place<CurvedLinePoint>(p => p.transform.position = new Vector3(1, 2, 0), curve.transform);
+        Place<CurvedLinePoint>(p => p.showGizmo = false, curve.transform);
+        Engine.Broadcast("OnDrawGizmos", null);
+        Engine.Broadcast("OnDrawGizmosSelected", null);
+        Assert.Equal((new Vector3(1, 2, 0), 0.1f, shown.gizmoColor), Assert.Single(Gizmos.Spheres));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void SmallSceneScriptsDoTheirOneThing()
+    {
+        List<string> log = CaptureLog();
+        try
+        {
+            List<Planet> planets = new List<Planet>();
+            for (int i = 0; i < 3; i++)
+            {
+                planets.Add(new Planet { Planet3D = new GameObject("planet"), PlanetInfoUI = new GameObject("info") });
+            }
+            PlanetTest system = Place<PlanetTest>(p => p.Planets = planets);
+            system.PlanetClick(1);
+            Assert.Equal(new[] { false, true, false }, planets.ConvertAll(p => p.Planet3D.activeSelf && p.PlanetInfoUI.activeSelf));
+            system.PlanetClick(3);
+            Assert.All(planets, p => Assert.False(p.Planet3D.activeSelf || p.PlanetInfoUI.activeSelf));
+
+            Texture2D img = new Texture2D(2, 3);
+            img.SetPixel(1, 0, Color.white);
+            Place<PixelOperation>(p => p.img = img);
+            Engine.Step();
+            Assert.Equal(new[] { "2", "3" }, log);
+            Engine.Run(4.9f);
+            Assert.Equal(2, log.Count);
+            Engine.Run(0.2f);
+            Assert.Equal(new[] { "Im Other", "Im Other", "Im Other", "Im white", "Im Other", "Im Other" }, log.GetRange(2, 6));
+
+            List<Transform> rows = new List<Transform> { new GameObject("10").transform, new GameObject("2").transform, new GameObject("1").transform };
+            SortDemo sort = Place<SortDemo>(s => s.transforms = rows);
+            GameObject panel = new GameObject("panel");
+            panel.transform.position = new Vector3(100, 0, 0);
+            RectTransform rect = (RectTransform)new GameObject("rect").transform;
+            rect.SetParent(panel.transform);
+            rect.localPosition = new Vector3(5, 6, 0);
+            Place<TestPos>(t => t.rect = rect);
+            log.Clear();
+            long before = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            Place<TimeTest>();
+            Engine.Step();
+            Assert.Equal(new[] { "1", "2", "10" }, sort.transforms.ConvertAll(t => t.name));
+            Assert.Equal(new[] { "(105.00, 6.00, 0.00)", "(5.00, 6.00, 0.00)" }, log.GetRange(0, 2));
+            Assert.InRange(long.Parse(log[2]), before, before + 5);
+
+            Place<BackgroundTest>();
+            log.Clear();
+            Engine.Broadcast("OnApplicationFocus", false);
+            Engine.Broadcast("OnApplicationFocus", true);
+            Assert.Equal(new[] { "Back False", "Exit True" }, log);
+
+            ScoreElement row = Place<ScoreElement>(s =>
+            {
+                foreach (string child in new[] { "FirendName", "FirendScore" })
+                {
+                    new GameObject(child).AddComponent<Text>().transform.SetParent(s.transform);
+                }
+                new GameObject("FirendPic").AddComponent<Image>().transform.SetParent(s.transform);
+            });
+            Assert.Equal(new[] { "FirendName", "FirendScore", "FirendPic" }, new[] { row.UserName.name, row.UserScore.name, row.UserImage.name });
+        }
+        finally
+        {
+            Debug.Logged -= log.Add;
+        }
         Assert.Empty(Engine.Exceptions);
     }
 }
