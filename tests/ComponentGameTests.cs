@@ -218,6 +218,10 @@ public class ComponentGameTests : EngineTest
             }
             Assert.NotEqual(line.GetPosition(0), line.GetPosition(2));
         }
+        // One step is a straight line, left unsmoothed.
+        hints.ShowHint(1, new List<int> { 7 }, 1);
+        Assert.Equal(2, hints.Lrs[0].positionCount);
+        Near(way[8].transform.position, hints.Lrs[0].GetPosition(1));
         hints.ClearHint();
         Assert.All(hints.Lrs, l => Assert.False(l.gameObject.activeSelf));
         Assert.All(hints.Lrs, l => Assert.Equal(2, l.positionCount));

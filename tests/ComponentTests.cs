@@ -134,6 +134,8 @@ public class ComponentTests : EngineTest
         Scenes.StartScene(1);
         OBTATIAHud hud = OBTATIAHud.Instance;
         hud.ShowHud("Joining");
+        Engine.Run(10f);
+        hud.ShowHud("Joining");
         Assert.True(hud.Hud.activeSelf);
         Assert.Equal("Joining", hud.HudMessage.text);
         Assert.False(hud.extraMessage.gameObject.activeSelf);
@@ -257,6 +259,7 @@ public class ComponentTests : EngineTest
         Engine.Run(0.5f);
         Assert.Same(frames[2], shown());
         anim.StartAnimation();
+        anim.ResumeAnimation();
         Assert.Same(frames[0], shown());
         Engine.Run(0.65f);
         Assert.Same(frames[5], shown());
@@ -342,13 +345,19 @@ public class ComponentTests : EngineTest
 
         // The A key swings the handle from 90 to 70 degrees over 1 / speed = 10 s.
         GameObject handle = new GameObject("handle");
-        Place<randomPrize>(p => p.movingHandle = handle);
+        randomPrize prize = Place<randomPrize>(p => p.movingHandle = handle);
         Engine.Step();
         Input.SimulateKeyDown(KeyCode.A);
         Engine.Step();
         Engine.Run(5f);
         Assert.InRange(handle.transform.eulerAngles.z, 79.5f, 80.5f);
         Engine.Run(5.1f);
+        Assert.Equal(70f, handle.transform.eulerAngles.z, 3);
+        // A negative speed jumps straight to the end.
+        prize.speed = -1f;
+        handle.transform.rotation = Quaternion.identity;
+        Input.SimulateKeyDown(KeyCode.A);
+        Engine.Step();
         Assert.Equal(70f, handle.transform.eulerAngles.z, 3);
         Assert.Empty(Engine.Exceptions);
     }
@@ -417,6 +426,9 @@ public class ComponentTests : EngineTest
         points[3].transform.position = new Vector3(8, 2, 0);
         Engine.Step();
         Assert.Equal(new Vector3(3, 2, 0), line.GetPosition(39));
+        spline.numberOfPoints = 1;
+        Engine.Step();
+        Assert.Equal((2, 4), (spline.numberOfPoints, line.positionCount));
 
         CurvedLineRenderer curve = Place<CurvedLineRenderer>(c => c.gameObject.AddComponent<LineRenderer>());
         CurvedLinePoint shown = Place<CurvedLinePoint>(p => p.transform.position = new Vector3(1, 2, 0), curve.transform);
