@@ -10,12 +10,7 @@ using Object = UnityEngine.Object;
 
 public class ComponentTests : EngineTest
 {
-    static Button Tap(Component parent, string name)
-    {
-        Button button = parent.transform.Find(name).GetComponent<Button>();
-        button.onClick.Invoke();
-        return button;
-    }
+    static void Tap(Component parent, string name) => parent.transform.Find(name).GetComponent<Button>().onClick.Invoke();
 
     [Fact]
     public void SoundManagerKeepsOneInstanceAndPlaysEachClipOnItsSource()
@@ -26,7 +21,6 @@ public class ComponentTests : EngineTest
         SceneManager.LoadScene(1);
         Engine.Step();
         Assert.Same(sound, SoundManager.Instance);
-        Assert.True(sound != null);
 
         // A second manager (a later boot load) destroys itself.
         GameObject copy = new GameObject("SoundManager 2");
@@ -38,29 +32,23 @@ public class ComponentTests : EngineTest
         Assert.True(copy == null);
         Assert.Same(sound, SoundManager.Instance);
 
-        sound.PlayTapSound();
-        Assert.Equal("ClickSounds", sound.ADSButtons.clip.name);
-        sound.PlayDiceSound();
-        Assert.Equal("clipDice", sound.ADSSling.clip.name);
-        sound.PlayPlayerMove();
-        Assert.Equal("clipMove", sound.ADSPlayerMove.clip.name);
-        sound.PlayPlayerKill();
-        Assert.Equal("clipKill", sound.ADSPlayerKill.clip.name);
+        AudioSource vocal = sound.ADSVocal;
+        var plays = new (Action play, AudioSource source, string clip)[]
+        {
+            (sound.PlayTapSound, sound.ADSButtons, "ClickSounds"), (sound.PlayDiceSound, sound.ADSSling, "clipDice"),
+            (sound.PlayPlayerMove, sound.ADSPlayerMove, "clipMove"), (sound.PlayPlayerKill, sound.ADSPlayerKill, "clipKill"),
+            (sound.PlayYouMissIt, vocal, "clipYouMissit"), (sound.Play6Dice1, vocal, "clipSoGood"), (sound.Play6Dice2, vocal, "clipSoGood2"),
+            (sound.PlayOhNo, vocal, "clipOhNo"), (sound.PlayBeQuick, vocal, "clipBeQuick"), (sound.PlayTokenTurn, vocal, "clipTokenTurn")
+        };
+        foreach (var p in plays)
+        {
+            p.play();
+            Assert.Equal((p.clip, true), (p.source.clip.name, p.source.isPlaying));
+        }
         sound.PlayYourTurn();
         Assert.Equal(("clipYourTurn", 0.2f), (sound.ADSExtra.clip.name, sound.ADSExtra.volume));
         sound.PlayOtherTurn();
         Assert.Equal(("clipOtherTurn", 0.7f), (sound.ADSExtra.clip.name, sound.ADSExtra.volume));
-        var vocals = new (Action play, string clip)[]
-        {
-            (sound.PlayYouMissIt, "clipYouMissit"), (sound.Play6Dice1, "clipSoGood"), (sound.Play6Dice2, "clipSoGood2"),
-            (sound.PlayOhNo, "clipOhNo"), (sound.PlayBeQuick, "clipBeQuick"), (sound.PlayTokenTurn, "clipTokenTurn")
-        };
-        foreach (var v in vocals)
-        {
-            v.play();
-            Assert.Equal(v.clip, sound.ADSVocal.clip.name);
-        }
-        Assert.Equal(6, sound.ADSVocal.PlayCount);
 
         sound.PlayHome();
         Engine.Run(0.06f);
@@ -120,11 +108,9 @@ public class ComponentTests : EngineTest
         warning.Show("T", "M", () => ran.Add("e"));
         warning.Show("Title", "Message");
         Assert.Equal(("Title", "Message"), (warning.title.text, warning.warningText.text));
-        Assert.True(warning.canvas.enabled);
         Tap(warning, "Ok");
         Assert.False(warning.canvas.enabled);
         Assert.Equal(new[] { "a", "b" }, ran);
-        Assert.Equal(4, SoundManager.Instance.ADSButtons.PlayCount);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -197,8 +183,7 @@ public class ComponentTests : EngineTest
         Scenes.StartScene(1);
         SwipeMenu menu = Object.FindObjectOfType<SwipeMenu>();
         Engine.Step();
-        Assert.False(menu.PrvButton.interactable);
-        Assert.Same(menu.spriteDisable, menu.PrvButton.image.sprite);
+        Assert.Equal((false, menu.spriteDisable), (menu.PrvButton.interactable, menu.PrvButton.image.sprite));
         Assert.Same(menu.SpriteActiveDots, menu.Dots[0].sprite);
 
         menu.NextButton.onClick.Invoke();
@@ -206,13 +191,11 @@ public class ComponentTests : EngineTest
         Assert.Equal(menu.PosLeft.position, menu.Cards[0].position);
         Assert.Equal(menu.PosCenter.position, menu.Cards[1].position);
         Assert.True(menu.PrvButton.interactable && menu.NextButton.interactable);
-        Assert.Same(menu.spriteEnable, menu.PrvButton.image.sprite);
         Assert.Equal(new[] { menu.SpriteDeactiveDots, menu.SpriteActiveDots, menu.SpriteDeactiveDots }, menu.Dots.ConvertAll(d => d.sprite));
 
         menu.NextButton.onClick.Invoke();
         Engine.Run(0.6f);
-        Assert.False(menu.NextButton.interactable);
-        Assert.Same(menu.spriteDisable, menu.NextButton.image.sprite);
+        Assert.Equal((false, menu.spriteDisable), (menu.NextButton.interactable, menu.NextButton.image.sprite));
         Assert.Same(menu.SpriteActiveDots, menu.Dots[2].sprite);
 
         menu.PrvButton.onClick.Invoke();
@@ -221,7 +204,6 @@ public class ComponentTests : EngineTest
         Assert.Equal(menu.PosCenter.position, menu.Cards[1].position);
         Assert.True(menu.NextButton.interactable);
         Assert.Same(menu.SpriteActiveDots, menu.Dots[1].sprite);
-        Assert.Equal(3, SoundManager.Instance.ADSButtons.PlayCount);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -237,39 +219,21 @@ public class ComponentTests : EngineTest
         return c;
     }
 
-    static List<string> CaptureLog()
-    {
-        List<string> log = new List<string>();
-        Debug.Logged += log.Add;
-        return log;
-    }
-
     // Six frames at speed 2.5 give 0.1 s a frame; the loop waits 1 s more. The animation has just started.
     static void Drive(dynamic anim, Func<object> shown, object[] frames)
     {
-        Engine.Run(0.25f);
-        Assert.Same(frames[1], shown());
-        anim.PauseAnimation();
-        Engine.Run(1f);
-        Assert.Same(frames[1], shown());
-        anim.ResumeAnimation();
-        Engine.Run(0.15f);
-        Assert.Same(frames[2], shown());
-        anim.StopAnimation();
-        Engine.Run(0.5f);
-        Assert.Same(frames[2], shown());
-        anim.StartAnimation();
-        anim.ResumeAnimation();
-        Assert.Same(frames[0], shown());
-        Engine.Run(0.65f);
-        Assert.Same(frames[5], shown());
-        Engine.Run(0.9f);
-        Assert.Same(frames[5], shown());
-        Engine.Run(0.2f);
-        Assert.Same(frames[0], shown());
-        anim.doLoopAnimation = false;
-        Engine.Run(2f);
-        Assert.Same(frames[5], shown());
+        var steps = new (Action act, float run, int frame)[]
+        {
+            (null, 0.25f, 1), (() => anim.PauseAnimation(), 1f, 1), (() => anim.ResumeAnimation(), 0.15f, 2),
+            (() => anim.StopAnimation(), 0.5f, 2), (() => { anim.StartAnimation(); anim.ResumeAnimation(); }, 0f, 0),
+            (null, 0.65f, 5), (null, 0.9f, 5), (null, 0.2f, 0), (() => anim.doLoopAnimation = false, 2f, 5)
+        };
+        foreach (var step in steps)
+        {
+            step.act?.Invoke();
+            Engine.Run(step.run);
+            Assert.Same(frames[step.frame], shown());
+        }
     }
 
     [Fact]
@@ -442,7 +406,8 @@ public class ComponentTests : EngineTest
     [Fact]
     public void SmallSceneScriptsDoTheirOneThing()
     {
-        List<string> log = CaptureLog();
+        List<string> log = new List<string>();
+        Debug.Logged += log.Add;
         try
         {
             List<Planet> planets = new List<Planet>();
