@@ -72,7 +72,9 @@ namespace UnityEngine
         /// <summary>Destroys every object, kept ones too, and puts time, input and log back to their start.</summary>
         public static void Reset()
         {
-            foreach (var go in objects.ToArray()) if (go.transform.parent is null) DestroyNow(go);
+            // A script's OnDisable may create an object during the teardown: that one goes too.
+            for (int pass = 0; pass < 5 && objects.Count > 0; pass++)
+                foreach (var go in objects.ToArray()) if (go.transform.parent is null) DestroyNow(go);
             objects.Clear(); behaviours.Clear(); kept.Clear(); destroyQueue.Clear();
             routines.Clear(); invokes.Clear(); loads.Clear(); Exceptions.Clear();
             pendingScene = activeScene = -1;
