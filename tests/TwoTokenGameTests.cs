@@ -1,8 +1,10 @@
 // The two-token quick game (scene 3) played against the game-server stand-in.
 using System.Linq;
+using System.Text.Json;
 using SocketIO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 public class TwoTokenGameTests : EngineTest
@@ -24,6 +26,45 @@ public class TwoTokenGameTests : EngineTest
     {
         Load("room=4321", "players=2");
         Assert.True(RunUntil(() => G != null && G.ISSeated, 5f));
+    }
+
+    static GameServer.Table Table => Server.Tables["4321"];
+
+    // Sends a server event; single quotes stand for double quotes.
+    static void Send(string ev, string json) => Server.Send(ev, json.Replace('\'', '"'));
+
+    static void Tokens(int seat, params int[] cells) => Table.users[seat].tokens = cells.ToList();
+
+    // The seats' tokens as make_diceroll and tokenList carry them, in seat order.
+    static string TokenList() => JsonSerializer.Serialize(Table.users.Select(u => new { user_id = u.id, u.tokens }));
+
+    static Player Token(int seat, int i) => G.Game[seat].Player[i];
+
+    // Joins, seats player2 at seat 2 and starts the game with the server's table, first turn to turn.
+    static void Started(int turn = 0)
+    {
+        Join();
+        Server.Seat("4321", "player2");
+        Table.game_started = true;
+        Table.current_turn = turn;
+        Server.Send("startGame", JsonSerializer.Serialize(new { room = "4321", position = turn, dice = 0, table = Table },
+            new JsonSerializerOptions { IncludeFields = true }));
+        Assert.True(RunUntil(() => G.ISGameStarted, 1f));
+    }
+
+    // The server asks the local seat to move with these dice and the test waits until its tokens settle.
+    static void MakeMove(string dice)
+    {
+        Send("make_move", "{'room':'4321','position':0,'dices_rolled':[" + dice + "]}");
+        Engine.Run(0.8f);
+    }
+
+    static void Moved(int token, int cell)
+    {
+        Assert.True(RunUntil(() => Token(0, token).Index == cell && !G.MoveInProgress, 3f), "token " + token + " at " + Token(0, token).Index);
+        Assert.Equal(G.Game[0].Way[cell].transform, Token(0, token).transform.parent);
+        Assert.Equal(token.ToString(), Sent("move_made", "token_index"));
+        Engine.Run(1.5f);
     }
 
     [Fact]
@@ -66,6 +107,101 @@ public class TwoTokenGameTests : EngineTest
         Assert.Equal(2, table.users[0].tokens.Count);
         Assert.Equal(table.room, G.txtroomcode.text);
         Assert.Equal("100", G.txtRoomAmount.text);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void PlayersJoinAndLeaveAndStartGamePlacesTokensAndStartsTheTimer()
+    {
+        Join();
+        Server.Seat("4321", "player2");
+        Assert.True(RunUntil(() => G.UIPlayer[2].txtPlayerName.text == "player2", 1f));
+        Assert.True(G.UIPlayer[2].Parent.activeSelf);
+        Assert.Equal("player2", G.joinProfiles[2].txtname.text);
+        Assert.Equal("player2 Join the game", ToastMessage.Instance.LastMessage);
+
+        Tokens(2, 7, -1);
+        Started(2);
+        Assert.False(G.JoinWaitScreen.activeSelf);
+        Assert.Equal(2, G.CurrentTurn);
+        Assert.Equal(7, Token(2, 0).Index);
+        Assert.Equal(G.Game[2].Way[7].transform, Token(2, 0).transform.parent);
+        Assert.Equal(-1, Token(0, 0).Index);
+        Assert.True(G.Game[2].Dice.gameObject.activeSelf);
+        Assert.False(G.Game[0].Dice.gameObject.activeSelf);
+        Assert.True(RunUntil(() => G.UIPlayer[2].Timertext.text == "27", 5f));
+
+        Send("playerLeft", "{'room':'4321','position':2}");
+        Assert.True(RunUntil(() => !G.Game[2].ISAvailable, 1f));
+        Assert.False(Token(2, 0).gameObject.activeSelf);
+        Assert.Empty(G.Game[2].Way[7].Players);
+        Assert.Equal("player2 Left the game", ToastMessage.Instance.LastMessage);
+        Assert.True(Scene(3));
+        // The local seat leaving closes the table for this client.
+        Send("playerLeft", "{'room':'4321','position':0}");
+        Assert.True(RunUntil(() => Scene(1), 1f));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    class Dice : System.Random
+    {
+        public override int Next(int min, int max) => 5;
+    }
+
+    [Fact]
+    public void DiceRollForTheLocalSeatAndAnotherSeatsRoll()
+    {
+        Started(2);
+        Server.Rolls = new Dice();
+        Send("make_diceroll", "{'room':'4321','position':0,'dices_rolled':[6,3],'dice':3,'tokens':" + TokenList() + "}");
+        Assert.True(RunUntil(() => G.CurrentTurn == 0, 1f));
+        Assert.True(G.Game[0].Dice.gameObject.activeSelf);
+        Assert.True(G.UIPlayer[0].imgDiceHistory[0].enabled);
+        Assert.Equal("6", G.UIPlayer[0].imgDiceHistory[0].sprite.name);
+        G.Game[0].Dice.onClick.Invoke();
+        Assert.Equal("[6]", Sent("dice_rolled", "pending_dices"));
+        Assert.True(RunUntil(() => G.Game[0].Dice.image.sprite.name == "5", 1f));
+        Assert.Equal(new[] { 6, 5 }, G.DiceArray);
+        // A second tap does nothing until the server gives the dice again.
+        G.Game[0].Dice.onClick.Invoke();
+        Assert.Equal(1, Count("dice_rolled"));
+
+        Send("dice_rolled", "{'room':'4321','position':2,'dice_value':4}");
+        Assert.True(RunUntil(() => G.Game[2].Dice.image.sprite.name == "4", 1f));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void MakeMoveAutoMovesHighlightsOrOffersTheDiceValues()
+    {
+        Started();
+        // Both tokens at home and a lone 6: the first enters by itself.
+        MakeMove("6");
+        Moved(0, 0);
+        // Only token 0 can use a 3: it moves by itself.
+        MakeMove("3");
+        Moved(0, 3);
+        // A 1 moves either token: both are highlighted and the tapped one moves.
+        MakeMove("1");
+        Assert.True(Token(0, 0).GetComponent<Image>().raycastTarget);
+        Assert.True(Token(0, 1).GetComponent<Image>().raycastTarget);
+        Assert.Equal(2, Count("move_made"));
+        Token(0, 1).GetComponent<Button>().onClick.Invoke();
+        Moved(1, 0);
+        // Two dice: tapping a token offers their values, and the picked one moves it.
+        MakeMove("6,2");
+        Token(0, 0).GetComponent<Button>().onClick.Invoke();
+        Engine.Step();
+        Assert.True(G.ValueSelectionPanel.activeSelf);
+        Assert.Equal("6", G.dbuttons[0].GetComponentInChildren<Text>().text);
+        Assert.Equal("2", G.dbuttons[1].GetComponentInChildren<Text>().text);
+        Assert.False(G.dbuttons[2].gameObject.activeSelf);
+        G.dbuttons[1].onClick.Invoke();
+        Moved(0, 5);
+        Assert.Equal("2", Sent("move_made", "dice_value"));
+        Assert.Equal(new[] { 6 }, G.DiceArray);
+        Assert.False(G.ValueSelectionPanel.activeSelf);
+        Assert.Equal(new[] { 5, 0 }, Table.users[0].tokens);
         Assert.Empty(Engine.Exceptions);
     }
 }
