@@ -40,11 +40,23 @@ public class TwoTokenGameTests : EngineTest
 
     static Player Token(int seat, int i) => G.Game[seat].Player[i];
 
-    // Joins, seats player2 at seat 2 and starts the game with the server's table, first turn to turn.
-    static void Started(int turn = 0)
+    // Joins, then starts the game as below.
+    static void Started(int turn = 0, params int[] cells)
     {
         Join();
+        Begin(turn, cells);
+    }
+
+    // Seats player2 at seat 2, puts seat 0's and seat 2's tokens on the given cells (if any) and starts the
+    // game with the server's table, first turn to turn.
+    static void Begin(int turn, params int[] cells)
+    {
         Server.Seat("4321", "player2");
+        if (cells.Length == 4)
+        {
+            Tokens(0, cells[0], cells[1]);
+            Tokens(2, cells[2], cells[3]);
+        }
         Table.game_started = true;
         Table.current_turn = turn;
         Server.Send("startGame", JsonSerializer.Serialize(new { room = "4321", position = turn, dice = 0, table = Table },
@@ -120,8 +132,7 @@ public class TwoTokenGameTests : EngineTest
         Assert.Equal("player2", G.joinProfiles[2].txtname.text);
         Assert.Equal("player2 Join the game", ToastMessage.Instance.LastMessage);
 
-        Tokens(2, 7, -1);
-        Started(2);
+        Begin(2, -1, -1, 7, -1);
         Assert.False(G.JoinWaitScreen.activeSelf);
         Assert.Equal(2, G.CurrentTurn);
         Assert.Equal(7, Token(2, 0).Index);
@@ -202,6 +213,106 @@ public class TwoTokenGameTests : EngineTest
         Assert.Equal(new[] { 6 }, G.DiceArray);
         Assert.False(G.ValueSelectionPanel.activeSelf);
         Assert.Equal(new[] { 5, 0 }, Table.users[0].tokens);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    static string Face(Player token) => token.Gesture.image.sprite.name;
+
+    [Fact]
+    public void GesturesAndTheCheerFollowTheTokens()
+    {
+        Started(0, 5, 53, -1, -1);
+        Assert.All(G.Game.SelectMany(s => s.Player), t => Assert.Equal("Natural", Face(t)));
+        // Landing on the safe cell 8: happy for 7 s.
+        MakeMove("3");
+        Token(0, 0).GetComponent<Button>().onClick.Invoke();
+        Moved(0, 8);
+        Assert.Equal("Happy", Face(Token(0, 0)));
+        Engine.Run(5.3f);
+        Assert.Equal("Happy", Face(Token(0, 0)));
+        Engine.Run(0.3f);
+        Assert.Equal("Natural", Face(Token(0, 0)));
+        // Reaching cell 56: very happy, and the cheer punches the token's scale and returns it.
+        MakeMove("3");
+        Token(0, 1).GetComponent<Button>().onClick.Invoke();
+        Assert.True(RunUntil(() => Token(0, 1).IsFinished, 2f));
+        Assert.Equal("VeryHappy", Face(Token(0, 1)));
+        CheerAnim cheer = Token(0, 1).GetComponent<CheerAnim>();
+        Assert.Equal(1, cheer.cheerCount);
+        Vector3 scale = Token(0, 1).currentScale;
+        Assert.True(RunUntil(() => Token(0, 1).transform.localScale.x > scale.x + 0.1f, 0.3f));
+        Engine.Run(1f);
+        Assert.Equal(scale, Token(0, 1).transform.localScale);
+        Engine.Run(5.5f);
+        Assert.Equal("Natural", Face(Token(0, 1)));
+        // A killed token goes home and turns sad a second later.
+        Send("move_made", "{'room':'4321','player_index':'2','token_index':'0','dice_value':'1'}");
+        Assert.True(RunUntil(() => G.Game[2].Way[0].Players.Contains(Token(2, 0)), 1f));
+        Send("token_killed", "{'room':'4321','dead_tokens':[{'user':2,'token':0}]}");
+        Assert.True(RunUntil(() => Token(2, 0).Index == -1, 1f));
+        Assert.Equal(Token(2, 0).Parent, Token(2, 0).transform.parent);
+        Assert.Equal("Natural", Face(Token(2, 0)));
+        Assert.True(RunUntil(() => Face(Token(2, 0)) == "Sad", 1.1f));
+        Assert.Empty(G.Game[2].Way[0].Players);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void AnotherSeatsMovesKillsAndCompletedTurn()
+    {
+        Started(2, 11, -1, -1, 10);
+        Send("move_made", "{'room':'4321','player_index':'2','token_index':'0','dice_value':'6'}");
+        Assert.True(RunUntil(() => Token(2, 0).Index == 0 && Token(2, 0).transform.parent == G.Game[2].Way[0].transform, 1f));
+        Send("move_made", "{'room':'4321','player_index':'2','token_index':'1','dice_value':'3'}");
+        Assert.True(RunUntil(() => Token(2, 1).transform.parent == G.Game[2].Way[13].transform, 2f));
+        Assert.Equal(13, Token(2, 1).Index);
+        Assert.Equal("Happy", Face(Token(2, 1)));
+        Assert.Equal(new[] { 0, 13 }, G.rootObject.table.users[2].tokens);
+        // Seat 0's token came from startGame, so no cell lists it: it is sent straight home.
+        Send("token_killed", "{'room':'4321','dead_tokens':[{'user':0,'token':0}]}");
+        Assert.True(RunUntil(() => Token(0, 0).Index == -1 && !Token(0, 0).IsActive, 2f));
+        Assert.Empty(G.Game[0].Way[11].Players);
+        Send("complete_turn", "{'room':'4321','player_position':2,'rank':1}");
+        Assert.True(RunUntil(() => G.UIPlayer[2].LeftImage.gameObject.activeSelf, 1f));
+        Assert.Equal("1st", G.UIPlayer[2].LeftImage.sprite.name);
+        Assert.True(G.Game[2].ISWin);
+        Assert.False(G.Game[2].Dice.gameObject.activeSelf);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    static void EndGame(int localRank, int otherRank)
+    {
+        Started();
+        Send("end_game", "{'room':'4321','game_data':[{'player_index':0,'name':'player1','rank':" + localRank + ",'amount':90},"
+            + "{'player_index':1,'name':'','rank':0,'amount':0},{'player_index':2,'name':'player2','rank':" + otherRank + ",'amount':40},"
+            + "{'player_index':3,'name':'','rank':0,'amount':0}]}");
+        Engine.Run(0.3f);
+    }
+
+    [Fact]
+    public void EndGameShowsTheWinOrTheTwoPlayerLossPanel()
+    {
+        GameDefaults.USERNAME = "me";
+        EndGame(1, 2);
+        WinLossScreen screen = WinLossScreen.Instance;
+        Assert.False(screen.WinUI.activeSelf);
+        Assert.True(RunUntil(() => screen.WinUI.activeSelf, 0.5f));
+        Assert.False(screen.LossUI.activeSelf);
+        Assert.Equal("1st Winner", screen.txtwinuserrank.text);
+        Assert.Equal("You are a winner of 90 credits", screen.txtwinuseramount.text);
+        Assert.Equal("Room Code : 4321", screen.txtwinroomcode.text);
+
+        EndGame(2, 1);
+        screen = WinLossScreen.Instance;
+        Assert.True(RunUntil(() => screen.LossUI.activeSelf, 0.5f));
+        Assert.False(screen.WinUI.activeSelf);
+        Assert.Equal("Room Code : 4321", screen.txtlossroomcode.text);
+        Assert.Equal("player2", screen.lossers[0].txtName.text);
+        Assert.Equal("40", screen.lossers[0].txtWinamount.text);
+        Assert.False(screen.lossers[1].Parent.activeSelf);
+        Assert.False(screen.lossers[2].Parent.activeSelf);
+        Assert.Equal("me", screen.lossers[3].txtName.text);
+        Assert.Equal("90", screen.lossers[3].txtWinamount.text);
         Assert.Empty(Engine.Exceptions);
     }
 }
