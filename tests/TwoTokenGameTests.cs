@@ -216,6 +216,8 @@ public class TwoTokenGameTests : EngineTest
         Assert.Empty(Engine.Exceptions);
     }
 
+    static void Tap(GameObject panel, string button) => panel.transform.Find(button).GetComponent<Button>().onClick.Invoke();
+
     static string Face(Player token) => token.Gesture.image.sprite.name;
 
     [Fact]
@@ -313,6 +315,60 @@ public class TwoTokenGameTests : EngineTest
         Assert.False(screen.lossers[2].Parent.activeSelf);
         Assert.Equal("me", screen.lossers[3].txtName.text);
         Assert.Equal("90", screen.lossers[3].txtWinamount.text);
+        // Home leaves the table and goes back to the lobby.
+        Tap(screen.LossUI, "Home");
+        Engine.Step();
+        Assert.Equal(1, Count("leaveTable"));
+        Assert.True(Scene(1));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void EmojisLifeDeductSkipAndExit()
+    {
+        Started();
+        G.Action_Emoji_Open();
+        Tap(G.EmojiUI, "Emoji 2");
+        Assert.False(G.EmojiUI.activeSelf);
+        Assert.Equal("0", Sent("send_emoji", "position"));
+        Assert.Equal("2", Sent("send_emoji", "emoji_index"));
+        Assert.Same(G.Emojis[2].sprites, G.EmojiParent.GetChild(0).GetComponent<EmojiAnimation>().sprites);
+        Assert.Equal(G.Game[0].EmojiPos.position, G.EmojiParent.GetChild(0).position);
+        Engine.Run(0.5f);
+        Assert.Equal(0, G.EmojiParent.childCount);
+        Send("received_emoji", "{'room':'4321','position':'2','emoji_index':'4'}");
+        Assert.True(RunUntil(() => G.EmojiParent.childCount == 1, 0.2f));
+        Assert.Same(G.Emojis[4].sprites, G.EmojiParent.GetChild(0).GetComponent<EmojiAnimation>().sprites);
+        Assert.Equal(G.Game[2].EmojiPos.position, G.EmojiParent.GetChild(0).position);
+
+        Send("life_deduct", "{'room':'4321','position':2}");
+        Assert.True(RunUntil(() => G.UIPlayer[2].Health[2].sprite.name == "life off", 0.2f));
+        Assert.Equal(2, G.rootObject.table.users[2].life);
+        // Skip costs the seat in turn a life; with none left it is out of the game.
+        for (int i = 1; i <= 3; i++)
+        {
+            G.SkipButton.GetComponent<Button>().onClick.Invoke();
+            Assert.Equal(3 - i, G.Game[0].Life);
+            Assert.Equal("life off", G.UIPlayer[0].Health[3 - i].sprite.name);
+        }
+        Assert.True(G.Game[0].ISAvailable);
+        G.SkipButton.GetComponent<Button>().onClick.Invoke();
+        Assert.False(G.Game[0].ISAvailable);
+        Assert.False(Token(0, 0).gameObject.activeSelf);
+        Assert.True(G.UIPlayer[0].LeftImage.gameObject.activeSelf);
+
+        Input.SimulateKeyUp(KeyCode.Escape);
+        Engine.Step();
+        Assert.True(G.ExitUI.activeSelf);
+        Tap(G.ExitUI, "No");
+        Assert.False(G.ExitUI.activeSelf);
+        G.Action_Open_Exit();
+        Tap(G.ExitUI, "Yes");
+        Engine.Step();
+        Assert.Equal("4321", Sent("leaveTable", "room"));
+        Assert.True(Scene(1));
+        Assert.True(Table.users[0].is_left);
+        Assert.Equal("Loading...", OBTATIAHud.Instance.HudMessage.text);
         Assert.Empty(Engine.Exceptions);
     }
 }
