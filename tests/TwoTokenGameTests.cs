@@ -371,4 +371,84 @@ public class TwoTokenGameTests : EngineTest
         Assert.Equal("Loading...", OBTATIAHud.Instance.HudMessage.text);
         Assert.Empty(Engine.Exceptions);
     }
+
+    static bool Hud(string message) => OBTATIAHud.Instance.Hud.activeSelf && OBTATIAHud.Instance.HudMessage.text == message;
+
+    [Fact]
+    public void BackgroundReconnectPingAndLongAbsence()
+    {
+        Started(0, 12, -1, 30, -1);
+        Engine.Broadcast("OnApplicationPause", true);
+        Assert.Equal(1, Count("go_in_background"));
+        // Meanwhile seat 2 moved and has to move again with a 5.
+        Tokens(2, 35, -1);
+        Table.current_turn = 2;
+        Table.dices_rolled = new() { 5 };
+        Table.current_turn_type = "move";
+        Engine.Broadcast("OnApplicationPause", false);
+        Assert.True(Hud("Loading"));
+        Assert.True(RunUntil(() => Token(2, 0).Index == 35, 1f));
+        Assert.Equal(G.Game[2].Way[35].transform, Token(2, 0).transform.parent);
+        Assert.Equal(2, G.CurrentTurn);
+        Assert.Equal("5", G.Game[2].Dice.image.sprite.name);
+        Assert.True(RunUntil(() => !OBTATIAHud.Instance.Hud.activeSelf, 2.5f));
+
+        // A reconnect shows the key again and rejoins.
+        Server.Send("connect", (string)null);
+        Assert.True(RunUntil(() => Count("join_previous") == 2, 1f));
+        Assert.Equal("player1", Sent("join", "token"));
+
+        // Pings that get no answer bring up the reconnecting HUD; a pong takes it away.
+        Server.Muted.Add("ping");
+        Assert.True(RunUntil(() => Hud("Reconnecting..."), 30f));
+        Assert.True(OBTATIAHud.Instance.extraMessage.gameObject.activeSelf);
+        Assert.Equal(InternetStatus.Off, G.currentInternetStatus);
+        Server.Muted.Clear();
+        Send("pong", "{}");
+        Assert.True(RunUntil(() => !OBTATIAHud.Instance.Hud.activeSelf, 6f));
+        Assert.Equal(InternetStatus.On, G.currentInternetStatus);
+
+        // A short absence keeps the game; more than 90 s goes back to the lobby.
+        Engine.Broadcast("OnApplicationFocus", false);
+        Engine.Run(30f, 0.5f);
+        Engine.Broadcast("OnApplicationFocus", true);
+        Assert.True(Scene(3));
+        Engine.Broadcast("OnApplicationFocus", false);
+        Engine.Run(91f, 0.5f);
+        Engine.Broadcast("OnApplicationFocus", true);
+        Engine.Step();
+        Assert.True(Scene(1));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void RejoinAfterAReloadRestoresATableWhereAPlayerLeftAndIsDone()
+    {
+        Load("room=4321", "players=4", "rejoin");
+        foreach (string token in new[] { "player1", "p2", "p3", "p4" })
+        {
+            Server.Seat("4321", token);
+        }
+        Table.game_started = true;
+        Table.dices_rolled = new() { 4 };
+        Tokens(0, 3, -1);
+        Tokens(1, 20, -1);
+        Table.users[1].is_left = Table.users[1].is_done = true;
+        Tokens(2, 56, 56);
+        Table.users[2].rank = 1;
+        Table.users[3].life = 1;
+        Assert.True(RunUntil(() => G.ISSeated, 3f));
+        Assert.Equal(1, Count("join_previous"));
+        Assert.Equal(3, Token(0, 0).Index);
+        Assert.False(G.Game[1].ISAvailable);
+        Assert.True(G.UIPlayer[1].LeftImage.gameObject.activeSelf);
+        Assert.False(Token(1, 0).gameObject.activeSelf);
+        Assert.True(G.Game[2].ISWin && Token(2, 1).IsFinished);
+        Assert.Equal("1st", G.UIPlayer[2].LeftImage.sprite.name);
+        Assert.Equal("life off", G.UIPlayer[3].Health[1].sprite.name);
+        Assert.Empty(G.DiceArray);
+        Assert.False(OBTATIAHud.Instance.Hud.activeSelf);
+        Assert.False(G.JoinfaliedUI.activeSelf);
+        Assert.Empty(Engine.Exceptions);
+    }
 }
