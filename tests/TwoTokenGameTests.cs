@@ -451,4 +451,57 @@ public class TwoTokenGameTests : EngineTest
         Assert.False(G.JoinfaliedUI.activeSelf);
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void TokenListKnockKnockAndTestingDice()
+    {
+        Started();
+        Tokens(2, 7, 56);
+        G.RequestForTokenList();
+        Assert.Equal("4321", Sent("requestTokens", "room"));
+        Assert.True(RunUntil(() => Token(2, 0).Index == 7, 0.2f));
+        Assert.Equal(G.Game[2].Way[7].transform, Token(2, 0).transform.parent);
+        Assert.True(Token(2, 1).IsFinished);
+        Assert.Equal(new[] { 7, 56 }, G.tokensData[2].Two_tokenTiles);
+        Assert.True(Token(0, 0).gameObject.activeSelf && !Token(1, 0).gameObject.activeSelf);
+
+        string logged = null;
+        System.Action<string> log = text => logged = text;
+        Debug.Logged += log;
+        G.knock_knock();
+        RunUntil(() => logged == "\"Hello\"", 0.2f);
+        Debug.Logged -= log;
+        Assert.Equal("\"Hello\"", logged);
+
+        G.dicebuttons[3].onClick.Invoke();
+        Assert.Equal(4, (int)G.GiveDiceVal());
+        Assert.Equal("4", G.dicebuttons[3].image.sprite.name);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void BothTokensAtHomeEnterByThemselvesOnlyWithALoneSixOrOne()
+    {
+        Started();
+        // Several dice with a lone 1: the first token enters with the 1 and the 4 stays pending.
+        MakeMove("1,4");
+        Moved(0, 0);
+        Assert.Equal("1", Sent("move_made", "dice_value"));
+        Assert.Equal(new[] { 4 }, G.DiceArray);
+        Send("token_killed", "{'room':'4321','dead_tokens':[{'user':0,'token':0}]}");
+        Assert.True(RunUntil(() => Token(0, 0).Index == -1, 1f));
+        // A 6 and a 1: nothing moves by itself; both tokens are offered, with both values.
+        MakeMove("6,1");
+        Engine.Run(2f);
+        Assert.Equal(1, Count("move_made"));
+        Assert.True(Token(0, 0).GetComponent<Image>().raycastTarget && Token(0, 1).GetComponent<Image>().raycastTarget);
+        Token(0, 1).GetComponent<Button>().onClick.Invoke();
+        Engine.Step();
+        Assert.True(G.ValueSelectionPanel.activeSelf);
+        Assert.True(G.dbuttons[0].interactable && G.dbuttons[1].interactable);
+        G.dbuttons[0].onClick.Invoke();
+        Moved(1, 0);
+        Assert.Equal("6", Sent("move_made", "dice_value"));
+        Assert.Empty(Engine.Exceptions);
+    }
 }
