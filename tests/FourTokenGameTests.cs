@@ -1,4 +1,5 @@
 // Scene 2, the four-token online game, driven as a player and the game-server stand-in would drive it.
+using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json;
 using SocketIO;
@@ -45,6 +46,20 @@ public class FourTokenGameTests : EngineTest
     }
 
     static Player Token(int seat, int j) => M.Game[seat].Player[j];
+
+    // Steps until the token stands on the seat's cell; returns the cells of that way it was seen over on the way.
+    static List<int> Walk(Player token, int seat, int cell, float seconds = 3f)
+    {
+        var seen = new List<int>();
+        var way = M.Game[seat].Way;
+        Assert.True(RunUntil(() =>
+        {
+            for (int i = 0; i < way.Count; i++)
+                if (Vector3.Distance(token.transform.position, way[i].transform.position) < 20 && !seen.Contains(i)) seen.Add(i);
+            return way[cell].Players.Contains(token) && token.transform.parent == way[cell].transform && token.Index == cell;
+        }, seconds));
+        return seen;
+    }
 
     [Fact]
     public void PrivateJoinShowsTheRoomPotRotatedSeatsAndCountdown()
@@ -188,6 +203,168 @@ public class FourTokenGameTests : EngineTest
         Engine.Run(0.7f);
         Assert.True(M.Game[2].Dice.gameObject.activeSelf);
         Assert.Equal("4", M.Game[2].Dice.image.sprite.name);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void ALoneMovableTokenMovesByItselfCellByCell()
+    {
+        Play(2, new[] { -1, 53, -1, -1 });
+        Turn("make_move", 0, 3);
+        Assert.Equal(new[] { 53, 54, 55, 56 }, Walk(Token(0, 1), 0, 56));
+        Assert.Equal("{\"room\":\"1234\",\"player_index\":\"0\",\"token_index\":\"1\",\"dice_value\":\"3\",\"pending_dices\":\"[3]\"}", Received("move_made").Single());
+        Assert.Equal(56, Table.users[0].tokens[1]);
+        // Cell 56 finishes it.
+        Assert.True(Token(0, 1).IsFinished);
+        Assert.Equal(1, M.UIPlayer[0].HomeParticle.PlayCount);
+        // SetChild lays out a lone token in its one slot.
+        Assert.Equal(Vector3.zero, Token(0, 1).transform.localPosition);
+        Assert.Equal(0.65f, Token(0, 1).transform.localScale.x, 3);
+        Assert.Empty(M.DiceArray);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void SeveralMovableTokensAreHighlightedAndTheTappedOneMoves()
+    {
+        Play(2, new[] { 5, 10, -1, -1 });
+        Turn("make_move", 0, 3);
+        Engine.Run(1f);
+        Assert.Empty(Received("move_made"));
+        Assert.Equal(new[] { true, true, false, false }, M.Game[0].Player.Select(p => p.GetComponent<Image>().raycastTarget));
+        Token(0, 1).GetComponent<Button>().onClick.Invoke();
+        Walk(Token(0, 1), 0, 13);
+        Assert.Same(M.Game[0].Way[5].transform, Token(0, 0).transform.parent);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void WithSeveralDiceTheValuePanelOffersThemAndMovesByTheChosenOne()
+    {
+        Play(2, new[] { 51, -1, -1, -1 });
+        Turn("make_move", 0, 6, 3);
+        Engine.Run(0.2f);
+        Token(0, 0).GetComponent<Button>().onClick.Invoke();
+        Engine.Run(0.1f);
+        Assert.True(M.ValueSelectionPanel.activeSelf);
+        Assert.Equal(new[] { "6", "3" }, M.dbuttons.Take(2).Select(b => b.GetComponentInChildren<Text>().text));
+        // 51 + 6 passes cell 56: that value is offered but not clickable.
+        Assert.False(M.dbuttons[0].interactable);
+        Assert.True(M.dbuttons[1].interactable);
+        Assert.False(M.dbuttons[2].gameObject.activeSelf);
+        M.dbuttons[1].onClick.Invoke();
+        Walk(Token(0, 0), 0, 54);
+        Assert.False(M.ValueSelectionPanel.activeSelf);
+        Assert.Equal(new[] { 6 }, M.DiceArray);
+        Assert.Contains("\"dice_value\":\"3\",\"pending_dices\":\"[6,3]\"", Received("move_made").Single());
+        // The check after the move highlights the tokens the 6 can move: the ones at home.
+        Engine.Run(1.6f);
+        Assert.Equal(new[] { false, true, true, true }, M.Game[0].Player.Select(p => p.GetComponent<Image>().raycastTarget));
+        Token(0, 2).GetComponent<Button>().onClick.Invoke();
+        Walk(Token(0, 2), 0, 0);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void HomeTokensLeaveOnlyOnSixOrOneAndAllFourAtHomeBringTheFirstOut()
+    {
+        Play(2);
+        Turn("make_move", 0, 4);
+        Engine.Run(1f);
+        Assert.Empty(Received("move_made"));
+        Assert.All(M.Game[0].Player, p => Assert.False(p.GetComponent<Image>().raycastTarget));
+        Turn("make_move", 0, 1);
+        Walk(Token(0, 0), 0, 0);
+        Assert.True(Token(0, 0).IsActive);
+        Assert.Contains("\"token_index\":\"0\",\"dice_value\":\"1\"", Received("move_made").Single());
+        // With one token out, a 6 lets all four move: the player picks.
+        Engine.Run(1f);
+        Turn("make_move", 0, 6);
+        Engine.Run(1f);
+        Assert.Single(Received("move_made"));
+        Assert.All(M.Game[0].Player, p => Assert.True(p.GetComponent<Image>().raycastTarget));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void AnotherSeatsMoveWalksItsTokenToItsCell()
+    {
+        Play(2, null, new[] { 5, -1, -1, -1 });
+        Send("move_made", new { room = "1234", player_index = "2", token_index = "0", dice_value = "4" });
+        Assert.Equal(new[] { 5, 6, 7, 8, 9 }, Walk(Token(2, 0), 2, 9));
+        Send("move_made", new { room = "1234", player_index = "2", token_index = "1", dice_value = "6" });
+        Walk(Token(2, 1), 2, 0);
+        Assert.Equal(new[] { 9, 0, -1, -1 }, M.rootObject.table.users[2].tokens);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void AKilledTokenWalksBackAndReturnsHome()
+    {
+        Play(2, null, new[] { 5, 20, -1, -1 });
+        Player token = Token(2, 0);
+        Send("move_made", new { room = "1234", player_index = "2", token_index = "0", dice_value = "4" });
+        Walk(token, 2, 9);
+        Transform yard = M.Game[2].Player[2].transform.parent;
+        Send("token_killed", new { room = "1234", dead_tokens = new[] { new { user = 2, token = 0 } } });
+        var seen = new List<int>();
+        Assert.True(RunUntil(() =>
+        {
+            for (int i = 0; i <= 9; i++)
+                if (Vector3.Distance(token.transform.position, M.Game[2].Way[i].transform.position) < 1 && !seen.Contains(i)) seen.Add(i);
+            return token.transform.parent == yard && token.transform.position == token.StartPos;
+        }, 2f));
+        Assert.Equal(Enumerable.Range(0, 10).Reverse(), seen);
+        Assert.Equal(-1, token.Index);
+        Assert.False(token.IsActive);
+        Assert.Empty(M.Game[2].Way[9].Players);
+        // A token placed from the table is listed on its cell only once it has moved: killed, it goes home at once.
+        Send("token_killed", new { room = "1234", dead_tokens = new[] { new { user = 2, token = 1 } } });
+        Engine.Run(0.1f);
+        Assert.Same(yard, Token(2, 1).transform.parent);
+        Assert.Equal(-1, Token(2, 1).Index);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void CompleteTurnShowsTheRankAndEndGameTheWinPanel()
+    {
+        Play(0);
+        Send("complete_turn", new { room = "1234", player_position = 2, rank = 1 });
+        Engine.Run(0.1f);
+        Assert.True(M.UIPlayer[2].LeftImage.gameObject.activeSelf);
+        Assert.Equal("1st", M.UIPlayer[2].LeftImage.sprite.name);
+        Assert.False(M.Game[2].Dice.gameObject.activeSelf);
+
+        Send("end_game", new { room = "1234", game_data = new[] { new { player_index = 0, name = "player1", rank = 1, amount = 180 } } });
+        Engine.Run(0.3f);
+        WinLossScreen screen = WinLossScreen.Instance;
+        Assert.False(screen.WinUI.activeSelf);
+        Engine.Run(0.4f);
+        Assert.True(screen.WinUI.activeSelf);
+        Assert.Equal("You are Winner", screen.txtwinuserrank.text);
+        Assert.Equal("You are a winner of 180 credits", screen.txtwinuseramount.text);
+        Assert.Equal("Room Code : 1234", screen.txtwinroomcode.text);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Theory]
+    [InlineData(4, 0, "b c player1 d")]
+    [InlineData(3, 2, "b player1 c")]
+    [InlineData(2, 2, "b   GUEST")]
+    public void EndGameShowsTheLossPanelWithTheRankedPlayers(int players, int myRank, string slots)
+    {
+        GameDefaults.USERNAME = "GUEST";
+        Join("players=" + players);
+        var ranks = new[] { myRank, 1, players == 4 ? 2 : 0, 0 };
+        var names = new[] { "player1", "b", "c", "d" };
+        Send("end_game", new { room = "1234", game_data = Enumerable.Range(0, 4).Select(i => new { player_index = i, name = names[i], rank = ranks[i], amount = 10 * i }) });
+        Engine.Run(0.7f);
+        WinLossScreen screen = WinLossScreen.Instance;
+        Assert.False(screen.WinUI.activeSelf);
+        Assert.True(screen.LossUI.activeSelf);
+        Assert.Equal("Room Code : 1234", screen.txtlossroomcode.text);
+        Assert.Equal(slots, string.Join(" ", screen.lossers.Select(l => l.Parent.activeSelf ? l.txtName.text : "")));
         Assert.Empty(Engine.Exceptions);
     }
 }
