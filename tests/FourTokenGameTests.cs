@@ -45,6 +45,16 @@ public class FourTokenGameTests : EngineTest
         Engine.Run(0.1f);
     }
 
+    // Taps a button the builder wired, found by name under the given object (the canvas when null).
+    static void Tap(string name, GameObject under = null) =>
+        (under ?? M.ExitUI.transform.parent.gameObject).transform.Find(name).GetComponent<Button>().onClick.Invoke();
+
+    static void Key(KeyCode key)
+    {
+        Input.SimulateKeyUp(key);
+        Engine.Step();
+    }
+
     static Player Token(int seat, int j) => M.Game[seat].Player[j];
 
     // Steps until the token stands on the seat's cell; returns the cells of that way it was seen over on the way.
@@ -90,9 +100,11 @@ public class FourTokenGameTests : EngineTest
         Server.Tables.Remove("9999");
         Assert.True(RunUntil(() => M.JoinfaliedUI.activeSelf, 4f));
         Assert.Equal("No table with this room code", M.txtJoinfaliedInfo.text);
-
-        SceneManager.LoadScene(1);
+        Tap("Back", M.JoinfaliedUI);
         Engine.Step();
+        Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
+        Assert.Single(Received("leaveTable"));
+
         Server.Muted.Add("joinTable");
         Scenes.StartScene(2, "room=1234");
         Engine.Run(16f);
@@ -242,26 +254,27 @@ public class FourTokenGameTests : EngineTest
     public void WithSeveralDiceTheValuePanelOffersThemAndMovesByTheChosenOne()
     {
         Play(2, new[] { 51, -1, -1, -1 });
-        Turn("make_move", 0, 6, 3);
+        Turn("make_move", 0, 6, 3, 2);
         Engine.Run(0.2f);
         Token(0, 0).GetComponent<Button>().onClick.Invoke();
         Engine.Run(0.1f);
         Assert.True(M.ValueSelectionPanel.activeSelf);
-        Assert.Equal(new[] { "6", "3" }, M.dbuttons.Take(2).Select(b => b.GetComponentInChildren<Text>().text));
+        Assert.Equal(new[] { "6", "3", "2" }, M.dbuttons.Select(b => b.GetComponentInChildren<Text>().text));
         // 51 + 6 passes cell 56: that value is offered but not clickable.
-        Assert.False(M.dbuttons[0].interactable);
-        Assert.True(M.dbuttons[1].interactable);
-        Assert.False(M.dbuttons[2].gameObject.activeSelf);
+        Assert.Equal(new[] { false, true, true }, M.dbuttons.Select(b => b.interactable));
         M.dbuttons[1].onClick.Invoke();
         Walk(Token(0, 0), 0, 54);
         Assert.False(M.ValueSelectionPanel.activeSelf);
-        Assert.Equal(new[] { 6 }, M.DiceArray);
-        Assert.Contains("\"dice_value\":\"3\",\"pending_dices\":\"[6,3]\"", Received("move_made").Single());
-        // The check after the move highlights the tokens the 6 can move: the ones at home.
+        Assert.Equal(new[] { 6, 2 }, M.DiceArray);
+        Assert.Contains("\"dice_value\":\"3\",\"pending_dices\":\"[6,3,2]\"", Received("move_made").Single());
+        // The check after the move highlights the tokens the remaining dice can move.
         Engine.Run(1.6f);
-        Assert.Equal(new[] { false, true, true, true }, M.Game[0].Player.Select(p => p.GetComponent<Image>().raycastTarget));
+        Assert.All(M.Game[0].Player, p => Assert.True(p.GetComponent<Image>().raycastTarget));
+        // A token at home with one 6 among the dice leaves with it, without the panel.
         Token(0, 2).GetComponent<Button>().onClick.Invoke();
+        Assert.False(M.ValueSelectionPanel.activeSelf);
         Walk(Token(0, 2), 0, 0);
+        Assert.Equal(new[] { 2 }, M.DiceArray);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -365,6 +378,204 @@ public class FourTokenGameTests : EngineTest
         Assert.True(screen.LossUI.activeSelf);
         Assert.Equal("Room Code : 1234", screen.txtlossroomcode.text);
         Assert.Equal(slots, string.Join(" ", screen.lossers.Select(l => l.Parent.activeSelf ? l.txtName.text : "")));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void EmojisOpenSendPlayAtTheSeatAndClose()
+    {
+        Play(0);
+        Tap("EmojiButton");
+        Assert.True(M.EmojiUI.activeSelf);
+        Tap("Emoji 2", M.EmojiUI);
+        Assert.False(M.EmojiUI.activeSelf);
+        Engine.Run(0.1f);
+        Assert.Equal("{\"room\":\"1234\",\"position\":\"0\",\"emoji_index\":\"2\"}", Received("send_emoji").Single());
+        Transform emoji = M.EmojiParent.GetChild(0);
+        Assert.Equal(M.Game[0].EmojiPos.position, emoji.position);
+        Assert.StartsWith("emoji 2", emoji.GetComponent<Image>().sprite.name);
+        Engine.Run(0.5f);
+        Assert.Equal(0, M.EmojiParent.childCount);
+
+        Send("received_emoji", new { room = "1234", position = "2", emoji_index = "1" });
+        Engine.Run(0.1f);
+        Assert.Equal(M.Game[2].EmojiPos.position, M.EmojiParent.GetChild(0).position);
+        Assert.StartsWith("emoji 1", M.EmojiParent.GetChild(0).GetComponent<Image>().sprite.name);
+
+        Tap("EmojiButton");
+        Tap("Close", M.EmojiUI);
+        Assert.False(M.EmojiUI.activeSelf);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void LifeDeductTakesAHeartAndSkippingWithNoLivesLeftRemovesTheSeat()
+    {
+        Play(0, new[] { 5, -1, -1, -1 });
+        Send("life_deduct", new { room = "1234", position = 2 });
+        Engine.Run(0.1f);
+        Assert.Equal(new[] { "life on", "life on", "life off" }, M.UIPlayer[2].Health.Select(h => h.sprite.name));
+
+        for (int i = 0; i < 3; i++) Tap("SkipButton");
+        Assert.All(M.UIPlayer[0].Health, h => Assert.Equal("life off", h.sprite.name));
+        Assert.True(M.Game[0].ISAvailable);
+        Tap("SkipButton");
+        Assert.False(M.Game[0].ISAvailable);
+        Assert.All(M.Game[0].Player, p => Assert.False(p.gameObject.activeSelf));
+        Assert.True(M.UIPlayer[0].LeftImage.gameObject.activeSelf);
+        Assert.Same(M.TopUI, Token(0, 0).transform.parent);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void ExitPanelOpensClosesAndYesLeavesTheTable()
+    {
+        Play(0);
+        Key(KeyCode.Escape);
+        Assert.True(M.ExitUI.activeSelf);
+        Tap("No", M.ExitUI);
+        Assert.False(M.ExitUI.activeSelf);
+        Tap("ExitButton");
+        Assert.True(M.ExitUI.activeSelf);
+        Tap("Yes", M.ExitUI);
+        Engine.Run(0.1f);
+        Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
+        Assert.Equal("{\"token\":\"player1\",\"room\":\"1234\"}", Received("leaveTable").Single());
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void BackFromTheBackgroundRestoresBoardTurnDiceAndTimer()
+    {
+        Play(2);
+        Key(KeyCode.M);
+        Engine.Run(0.1f);
+        Assert.Single(Received("go_in_background"));
+        Table.game_started = true;
+        Table.current_turn = 0;
+        Table.dices_rolled = new List<int> { 6, 4 };
+        Table.users[0].tokens = new List<int> { 12, -1, -1, -1 };
+        Key(KeyCode.N);
+        Engine.Run(0.1f);
+        Assert.Single(Received("join_previous"));
+        Assert.Same(M.Game[0].Way[12].transform, Token(0, 0).transform.parent);
+        // A roll turn drops the roll in progress and keeps the pending 6.
+        Assert.Equal(new[] { 6 }, M.DiceArray);
+        Assert.Equal("6", M.Game[0].Dice.image.sprite.name);
+        Assert.True(M.Game[0].Dice.image.raycastTarget);
+        Assert.False(M.Game[2].Dice.gameObject.activeSelf);
+        Assert.True(M.UIPlayer[0].imgDiceHistory[0].enabled);
+        Engine.Run(2f);
+        Assert.Equal("29", M.UIPlayer[0].Timertext.text);
+        Assert.False(OBTATIAHud.Instance.Hud.activeSelf);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void ReconnectRejoinsOrLeavesAndLongAbsenceReturnsToTheLobby()
+    {
+        Play(2);
+        Server.Send("connect", (string)null);
+        Engine.Run(0.2f);
+        Assert.Equal(2, Received("join").Length);
+        Assert.Single(Received("join_previous"));
+        Assert.Equal(2, SceneManager.GetActiveScene().buildIndex);
+
+        Engine.Broadcast("OnApplicationFocus", false);
+        Engine.Run(60f, 0.5f);
+        Engine.Broadcast("OnApplicationFocus", true);
+        Engine.Step();
+        Assert.Equal(2, SceneManager.GetActiveScene().buildIndex);
+        Engine.Broadcast("OnApplicationFocus", false);
+        Engine.Run(91f, 0.5f);
+        Engine.Broadcast("OnApplicationFocus", true);
+        Engine.Step();
+        Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
+
+        Join("players=2");
+        Table.users[0].is_left = true;
+        Server.Send("connect", (string)null);
+        Engine.Run(0.2f);
+        Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void UnansweredPingsShowTheReconnectingHudAndAnAnswerHidesIt()
+    {
+        Join("players=2");
+        Engine.Run(11f);
+        Assert.Equal(2, Received("ping").Length);
+        Assert.Equal(InternetStatus.On, M.currentInternetStatus);
+        Server.Muted.Add("ping");
+        Engine.Run(20f);
+        Assert.Equal(InternetStatus.Off, M.currentInternetStatus);
+        Assert.True(OBTATIAHud.Instance.Hud.activeSelf);
+        Assert.Equal("Reconnecting...", OBTATIAHud.Instance.HudMessage.text);
+        Send("pong", new { });
+        Engine.Run(5.1f);
+        Assert.Equal(InternetStatus.On, M.currentInternetStatus);
+        Assert.False(OBTATIAHud.Instance.Hud.activeSelf);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void RejoinAfterAReloadRestoresTheBoardTurnAndPendingMove()
+    {
+        Server.OpenTable("1234", 10, 2, 4);
+        Server.Seat("1234", "player1");
+        Server.Seat("1234", "other");
+        Table.game_started = true;
+        Table.current_turn_type = "move";
+        Table.dices_rolled = new List<int> { 3 };
+        Table.users[0].tokens = new List<int> { 5, -1, -1, -1 };
+        Table.users[2].tokens = new List<int> { 30, -1, -1, -1 };
+        Scenes.StartScene(2, "room=1234", "players=2", "rejoin");
+        Engine.Run(2.5f);
+        Assert.Single(Received("join_previous"));
+        Assert.Empty(Received("joinTable"));
+        Assert.Same(M.Game[2].Way[30].transform, Token(2, 0).transform.parent);
+        Assert.True(M.Game[0].Dice.gameObject.activeSelf);
+        Assert.False(M.Game[2].Dice.gameObject.activeSelf);
+        Assert.False(M.JoinWaitScreen.activeSelf);
+        Walk(Token(0, 0), 0, 8);
+        Assert.Contains("\"token_index\":\"0\",\"dice_value\":\"3\"", Received("move_made").Single());
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void TokenListPlacesTokensKnockKnockAnswersAndTestingDicePicksTheRoll()
+    {
+        Play(0);
+        Table.users[2].tokens = new List<int> { 7, -1, -1, 56 };
+        M.RequestForTokenList();
+        Engine.Run(0.1f);
+        Assert.Same(M.Game[2].Way[7].transform, Token(2, 0).transform.parent);
+        Assert.True(Token(2, 3).IsFinished);
+        M.knock_knock();
+        Engine.Run(0.1f);
+        Assert.Equal("{\"test\":\"Hello\"}", Received("knock_knock").Single());
+        Tap("TestDice 4", M.TestingDices);
+        Assert.Equal(4, (int)M.GiveDiceVal());
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void EventsOfAnotherRoomChangeNothing()
+    {
+        Play(0, null, new[] { 5, -1, -1, -1 });
+        foreach (string ev in new[] { "playerLeft", "life_deduct", "complete_turn", "end_game" })
+            Send(ev, new { room = "9999", position = 2, player_position = 2, rank = 1, game_data = new object[0] });
+        Send("move_made", new { room = "9999", player_index = "2", token_index = "0", dice_value = "4" });
+        Send("received_emoji", new { room = "9999", position = "2", emoji_index = "1" });
+        Send("token_killed", new { room = "9999", dead_tokens = new[] { new { user = 2, token = 0 } } });
+        Engine.Run(1f);
+        Assert.True(M.UIPlayer[2].Parent.activeSelf);
+        Assert.False(M.UIPlayer[2].LeftImage.gameObject.activeSelf);
+        Assert.Equal("life on", M.UIPlayer[2].Health[2].sprite.name);
+        Assert.Same(M.Game[2].Way[5].transform, Token(2, 0).transform.parent);
+        Assert.Equal(0, M.EmojiParent.childCount);
+        Assert.False(WinLossScreen.Instance.WinUI.activeSelf || WinLossScreen.Instance.LossUI.activeSelf);
         Assert.Empty(Engine.Exceptions);
     }
 }
