@@ -88,7 +88,7 @@ public class FourTokenGameTests : EngineTest
         Assert.Equal("other", M.UIPlayer[0].txtPlayerName.text);
         Assert.Equal("other", M.joinProfiles[0].txtname.text);
         Assert.True(M.JoinWaitScreen.activeSelf);
-        Engine.Run(2f);
+        Engine.Run(2.1f);
         Assert.Equal("01:59", M.txtWaitJoinTime.text);
         Assert.Empty(Engine.Exceptions);
     }
@@ -183,7 +183,7 @@ public class FourTokenGameTests : EngineTest
         Assert.True(M.Game[0].Dice.gameObject.activeSelf);
         Assert.True(M.Game[0].Dice.image.raycastTarget);
         Assert.False(M.Game[2].Dice.gameObject.activeSelf);
-        Engine.Run(2f);
+        Engine.Run(2.1f);
         Assert.Equal("29", M.UIPlayer[0].Timertext.text);
         Engine.Run(30f);
         Assert.False(M.Game[0].Dice.gameObject.activeSelf);
@@ -465,7 +465,7 @@ public class FourTokenGameTests : EngineTest
         Assert.True(M.Game[0].Dice.image.raycastTarget);
         Assert.False(M.Game[2].Dice.gameObject.activeSelf);
         Assert.True(M.UIPlayer[0].imgDiceHistory[0].enabled);
-        Engine.Run(2f);
+        Engine.Run(2.1f);
         Assert.Equal("29", M.UIPlayer[0].Timertext.text);
         Assert.False(OBTATIAHud.Instance.Hud.activeSelf);
         Assert.Empty(Engine.Exceptions);
