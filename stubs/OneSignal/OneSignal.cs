@@ -1,5 +1,5 @@
 // Stand-in for the OneSignal push SDK (2.x API): records what the game asks, answers the subscription from
-// settings, and lets tests deliver notifications (received, opened) and permission changes; no network.
+// settings, and lets tests deliver notifications (received and opened); no network.
 using System.Collections.Generic;
 
 public static class OneSignal
@@ -98,15 +98,6 @@ public static class OneSignal
             notification = Notification(body, additionalData),
             action = new OSNotificationAction { actionID = actionId } });
         return true;
-    }
-
-    /// <summary>Test entry: the player changes the push permission; permissionObserver is told.</summary>
-    public static void DeliverPermissionChange(OSNotificationPermission to)
-    {
-        var changes = new OSPermissionStateChanges {
-            from = new OSPermissionState { status = Permission }, to = new OSPermissionState { status = to } };
-        Permission = to;
-        if (permissionObserver != null) permissionObserver(changes);
     }
 
     /// <summary>Back to the defaults: no handlers, observers or records.</summary>

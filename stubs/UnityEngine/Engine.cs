@@ -34,7 +34,6 @@ namespace UnityEngine
         public static void Step(float deltaTime = 0.02f)
         {
             Time.frameCount++;
-            Time.unscaledDeltaTime = deltaTime;
             Time.deltaTime = deltaTime * Time.timeScale;
             Time.time += Time.deltaTime;
             Time.fixedTime = Time.time;

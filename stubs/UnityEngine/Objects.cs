@@ -69,8 +69,6 @@ namespace UnityEngine
                 if (awoken && owner.activeInHierarchy) Engine.Send((MonoBehaviour)this, value ? "OnEnable" : "OnDisable");
             }
         }
-
-        public bool isActiveAndEnabled => enabledField && owner.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -193,7 +191,6 @@ namespace UnityEngine
         }
 
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-        public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
 
         public void Rotate(Vector3 eulers) => localRotation = localRotation * Quaternion.Euler(eulers);
 
@@ -211,10 +208,6 @@ namespace UnityEngine
             if (was != owner.activeInHierarchy) Engine.Activate(owner, !was);
         }
 
-        public void SetAsLastSibling() { if (parentField != null) { parentField.children.Remove(this); parentField.children.Add(this); } }
-
-        public int GetSiblingIndex() => parentField is null ? 0 : parentField.children.IndexOf(this);
-
         public Transform Find(string path)
         {
             Transform t = this;
@@ -225,8 +218,6 @@ namespace UnityEngine
             }
             return t;
         }
-
-        public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
     }
 
     public class RectTransform : Transform
