@@ -1,8 +1,9 @@
 // The start: loads a scene and runs the frame loop in real time, printing the log.
 //   dotnet run --project host -- [scene] [seconds] [lobby choices]
 // scene: 0 boot (default), 1 lobby, 2 four-token game, 3 two-token game. seconds: how long to run (default: until
-// Ctrl+C). Lobby choices, for a game scene started directly: room=1234 color=0 public|private players=4 fee=10
-// tokens=4 token=<auth key> rejoin. Keys while running: Esc, M, N, A as the game reads them; P pauses and resumes.
+// Ctrl+C). Lobby choices: room=1234 color=0 public|private players=4 fee=10 tokens=4 token=<auth key> rejoin, and
+// firstload (scene 0 holds FirstLoad in place of Splash). Keys while running: Esc, M, N, A as the game reads them;
+// P pauses and resumes.
 using System;
 using System.Diagnostics;
 using System.Globalization;
@@ -23,22 +24,23 @@ public static class Program
         Scenes.Register();
         // Splash turns Unity's log off, so the host reports each scene load itself.
         Engine.SceneLoaded += index => Console.WriteLine($"[host] scene {index} loaded at {Time.time:0.00} s");
-        if (scene == 0)
+        try
         {
-            SceneManager.LoadScene(0);
-        }
-        else
-        {
-            try
+            if (scene == 0)
+            {
+                Scenes.Choose(0, choices);
+                SceneManager.LoadScene(0);
+            }
+            else
             {
                 Scenes.StartScene(scene, choices);
             }
-            catch (Exception ex) when (ex is ArgumentException || ex is FormatException)
-            {
-                Console.Error.WriteLine(ex.Message);
-                Console.Error.WriteLine("usage: [scene] [seconds] [room=1234 color=0 public|private players=4 fee=10 tokens=4 token=key rejoin]");
-                return 2;
-            }
+        }
+        catch (Exception ex) when (ex is ArgumentException || ex is FormatException)
+        {
+            Console.Error.WriteLine(ex.Message);
+            Console.Error.WriteLine("usage: [scene] [seconds] [room=1234 color=0 public|private players=4 fee=10 tokens=4 token=key rejoin firstload]");
+            return 2;
         }
 
         const float frame = 0.02f;

@@ -19,6 +19,9 @@ public static class Scenes
     // The roots the running builder created; they wake together when it ends.
     static readonly List<GameObject> roots = new List<GameObject>();
 
+    // Whether the boot scene holds FirstLoad in place of Splash (the start's choice firstload).
+    static bool firstLoad;
+
     public static void Register()
     {
         Engine.Scenes[0] = BuildBoot;
@@ -49,13 +52,16 @@ public static class Scenes
 
     /// <summary>
     /// Sets the lobby's choices that TitleScreen's statics hold, from arguments such as room=1234 color=0
-    /// public|private players=4 fee=10 tokens=4 token=(auth key) rejoin. A private room's table is opened on the
-    /// server stand-in, standing in for the lobby's room creation. Tokens default to 2 for scene 3, else 4.
+    /// public|private players=4 fee=10 tokens=4 token=(auth key) rejoin, and firstload for the boot scene. The
+    /// token's user on the server stand-in becomes the signed-in player, as the lobby's sign-in would set it. A
+    /// private room's table is opened on the server stand-in, standing in for the lobby's room creation. Tokens
+    /// default to 2 for scene 3, else 4.
     /// </summary>
     public static void Choose(int scene, params string[] choices)
     {
-        string room = "";
+        string room = "", token = "player1";
         bool open = false, rejoin = false;
+        firstLoad = false;
         int color = 0, players = 4, fee = 10, tokens = scene == 3 ? 2 : 4;
         foreach (string choice in choices)
         {
@@ -70,15 +76,17 @@ public static class Scenes
                 case "players": players = int.Parse(value); break;
                 case "fee": fee = int.Parse(value); break;
                 case "tokens": tokens = int.Parse(value); break;
-                case "token": GameDefaults.AUTH_KEY = value; break;
+                case "token": token = value; break;
                 case "rejoin": rejoin = true; break;
+                case "firstload": firstLoad = true; break;
                 default: throw new System.ArgumentException("unknown lobby choice: " + choice);
             }
         }
-        if (string.IsNullOrEmpty(GameDefaults.AUTH_KEY))
-        {
-            GameDefaults.AUTH_KEY = "player1";
-        }
+        GameServer server = GameServer.Current ?? (GameServer.Current = new GameServer());
+        GameServer.User user = server.UserOf(token);
+        GameDefaults.AUTH_KEY = token;
+        GameDefaults.USERID = user.id;
+        GameDefaults.USERNAME = user.name;
         TitleScreen.AlreadyJoined = rejoin;
         TitleScreen.RoomCode = room;
         TitleScreen.LocalColor = GameDefaults.LASTCOLOR = color;
@@ -88,7 +96,6 @@ public static class Scenes
         TitleScreen.QuickTokens = tokens;
         if (!open && room != "")
         {
-            GameServer server = GameServer.Current ?? (GameServer.Current = new GameServer());
             if (!server.Tables.ContainsKey(room))
             {
                 server.OpenTable(room, fee, players, tokens);
@@ -160,14 +167,21 @@ public static class Scenes
         }
     }
 
-    // 0: camera, Splash with its loader bar, and the persistent managers.
+    // 0: camera, Splash with its loader bar (or FirstLoad, which starts the ads), and the persistent managers. The
+    // two never stand together: each loads scene 1 a second after it starts.
     static void BuildBoot()
     {
         roots.Clear();
         MakeCamera();
         Persistent();
         Transform canvas = MakeCanvas();
-        Img("Logo", canvas, Blank("logo"), 0, 200);
+        Image logo = Img("Logo", canvas, Blank("logo"), 0, 200);
+        if (firstLoad)
+        {
+            Make<FirstLoad>("FirstLoad", canvas).ProImage = logo;
+            Activate();
+            return;
+        }
         Splash splash = Make<Splash>("Splash", canvas);
         splash.Loader = Img("Loader", splash.transform, Blank("loader"), 0, -600);
         splash.Loader.fillAmount = 0f;
@@ -175,7 +189,7 @@ public static class Scenes
     }
 
     // 1: TitleScreen and the lobby's panels. FirstLoad is no part of it: it loads scene 1 a second after it starts,
-    // so in the lobby it would reload the lobby for ever, and in boot it would load scene 1 beside Splash.
+    // so in the lobby it would reload the lobby for ever.
     static void BuildLobby()
     {
         roots.Clear();
@@ -364,14 +378,18 @@ public static class Scenes
         setChild.FivePlayer = Slots(setChild.transform, 0.35f, -20, 20, 20, 20, 0, 0, -20, -20, 20, -20);
         setChild.SixPlayer = Slots(setChild.transform, 0.3f, -20, 20, 0, 20, 20, 20, -20, -20, 0, -20, 20, -20);
 
-        HintManager hints = Make<HintManager>("HintManager", canvas);
-        hints.Lrs = new List<LineRenderer>();
-        for (int i = 0; i < 4; i++)
+        // HintManager reads OnLineGameManager.Instance: scene 2 only.
+        if (tokens == 4)
         {
-            LineRenderer line = Make<LineRenderer>("Hint " + i, hints.transform);
-            line.gameObject.AddComponent<CurvedLineRenderer>();
-            line.gameObject.SetActive(false);
-            hints.Lrs.Add(line);
+            HintManager hints = Make<HintManager>("HintManager", canvas);
+            hints.Lrs = new List<LineRenderer>();
+            for (int i = 0; i < 4; i++)
+            {
+                LineRenderer line = Make<LineRenderer>("Hint " + i, hints.transform);
+                line.gameObject.AddComponent<CurvedLineRenderer>();
+                line.gameObject.SetActive(false);
+                hints.Lrs.Add(line);
+            }
         }
 
         WinLossScreen results = Make<WinLossScreen>("WinLossScreen", canvas);

@@ -8,12 +8,9 @@ public class CheerAnim : MonoBehaviour
 {
     public Vector3 punch = new Vector3(0.3f, 0.3f, 0.3f);
     public float duration = 0.5f;
-    // How many cheers were played.
-    public int cheerCount;
 
     public void DoAnimation()
     {
-        cheerCount++;
         transform.DOPunchScale(punch, duration, 10, 1f);
     }
 }

@@ -364,11 +364,11 @@ public class FourTokenGameTests : EngineTest
     [Theory]
     [InlineData(4, 0, "b c player1 d")]
     [InlineData(3, 2, "b player1 c")]
-    [InlineData(2, 2, "b   GUEST")]
+    [InlineData(2, 2, "b   Asha")]
     public void EndGameShowsTheLossPanelWithTheRankedPlayers(int players, int myRank, string slots)
     {
-        GameDefaults.USERNAME = "GUEST";
-        Join("players=" + players);
+        Server.Users["asha"] = new GameServer.User { id = "9", name = "Asha" };
+        Join("players=" + players, "token=asha");
         var ranks = new[] { myRank, 1, players == 4 ? 2 : 0, 0 };
         var names = new[] { "player1", "b", "c", "d" };
         Send("end_game", new { room = "1234", game_data = Enumerable.Range(0, 4).Select(i => new { player_index = i, name = names[i], rank = ranks[i], amount = 10 * i }) });

@@ -122,8 +122,11 @@ public class ServiceTests : EngineTest, System.IDisposable
     public void FirstLoadStartsTheAdsAndOpensTheLobbyAndTheAdsLoadAndShow()
     {
         UM_AdsClient client = (UM_AdsClient)UM_AdvertisementService.GetClient(UM_AdPlatform.Unity);
-        new GameObject("FirstLoad").AddComponent<FirstLoad>();
+        Scenes.Choose(0, "firstload");
+        SceneManager.LoadScene(0);
         Engine.Step();
+        Engine.Step();
+        Assert.Null(Object.FindObjectOfType<Splash>());
         Assert.True(MyAdManager.IsInit);
         Assert.True(client.NonRewardedAds.IsReady);
         Engine.Run(0.9f);
@@ -283,9 +286,8 @@ public class ServiceTests : EngineTest, System.IDisposable
     [Fact]
     public void AddCashOpensThePageAndItsUnpaidAnswerHidesItAndRefreshesTheWallet()
     {
-        Lobby();
-        GameDefaults.USERID = "77";
-        GameServer.Current.Users[GameDefaults.AUTH_KEY] = new GameServer.User { id = "77", name = "Pat", wallet = 40 };
+        GameServer.Current.Users["asha"] = new GameServer.User { id = "77", name = "Asha", wallet = 40 };
+        Scenes.StartScene(1, "token=asha");
         Tap(Object.FindObjectOfType<PaytmController>(), "AddCash");
         UniWebView view = Object.FindObjectOfType<UniWebView>();
         Assert.Equal("https://newapi.payments.example/testtxn/77", view.Url);
@@ -294,6 +296,7 @@ public class ServiceTests : EngineTest, System.IDisposable
         Assert.Equal(new[] { "failed" }, view.MessagesSent);
         Assert.False(view.Shown);
         Assert.Equal(1, WalletAsks());
+        Assert.Equal("asha", GameServer.Current.Received.Last(e => e.name == "wallet").data.GetField("token").ToString().Trim('"'));
         Assert.Empty(Engine.Exceptions);
     }
 

@@ -31,8 +31,7 @@ public abstract class EngineTest
         PlayerPrefs.DeleteAll();
         Gizmos.Spheres.Clear();
         MyAdManager.IsInit = false;
-        GameDefaults.AUTH_KEY = "player1";
-        TitleScreen.AlreadyJoined = false;
+        Scenes.Choose(0);
         Scenes.Register();
     }
 

@@ -239,8 +239,6 @@ public class TwoTokenGameTests : EngineTest
         Token(0, 1).GetComponent<Button>().onClick.Invoke();
         Assert.True(RunUntil(() => Token(0, 1).IsFinished, 2f));
         Assert.Equal("VeryHappy", Face(Token(0, 1)));
-        CheerAnim cheer = Token(0, 1).GetComponent<CheerAnim>();
-        Assert.Equal(1, cheer.cheerCount);
         Vector3 scale = Token(0, 1).currentScale;
         Assert.True(RunUntil(() => Token(0, 1).transform.localScale.x > scale.x + 0.1f, 0.3f));
         Engine.Run(1f);
@@ -294,7 +292,7 @@ public class TwoTokenGameTests : EngineTest
     [Fact]
     public void EndGameShowsTheWinOrTheTwoPlayerLossPanel()
     {
-        GameDefaults.USERNAME = "me";
+        Server.Users["player1"] = new GameServer.User { id = "1", name = "me" };
         EndGame(1, 2);
         WinLossScreen screen = WinLossScreen.Instance;
         Assert.False(screen.WinUI.activeSelf);

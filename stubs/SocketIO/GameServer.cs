@@ -340,8 +340,8 @@ namespace SocketIO
             }
         }
 
-        // The user of an auth token; an unknown token gets a user whose id and name come from it.
-        private User UserOf(string token)
+        // The user of an auth token, as a sign-in finds it; an unknown token gets a user whose id and name come from it.
+        public User UserOf(string token)
         {
             token = token ?? "";
             if (!Users.TryGetValue(token, out User user))
