@@ -510,13 +510,13 @@ public class OnLineGameManager : MonoBehaviour
 					{
 						// On a "roll" turn the last entry of dices_rolled is the roll still being
 						// decided. A single non-six roll is dropped entirely, and otherwise only
-						// the last entry is removed. For example, [6,6,3] becomes [6,6] and [4]
-						// becomes [].
+						// the last entry is removed. For example, [6,6,3] becomes [6,6], [4]
+						// becomes [], and [] stays empty when nothing has been rolled yet.
 						if (!DiceArray.Contains(6) && DiceArray.Count == 1)
 						{
 							DiceArray.Clear();
 						}
-						else
+						else if (DiceArray.Count > 0)
 						{
 							DiceArray.RemoveAt(DiceArray.Count - 1);
 						}
@@ -608,7 +608,7 @@ public class OnLineGameManager : MonoBehaviour
 						{
 							DiceArray.Clear();
 						}
-						else
+						else if (DiceArray.Count > 0)
 						{
 							DiceArray.RemoveAt(DiceArray.Count - 1);
 						}
@@ -1283,7 +1283,7 @@ public class OnLineGameManager : MonoBehaviour
 	/// <summary>
 	/// With lives left, one life is taken. At zero lives the seat is removed from the board.
 	/// StopAllCoroutines stops every coroutine on this behaviour, including the timer, ping and
-	/// internet checks.
+	/// internet checks; the ping and internet checks are then started again.
 	/// </summary>
 	public void Action_Skip()
 	{
@@ -1331,6 +1331,8 @@ public class OnLineGameManager : MonoBehaviour
 			DiceValue = 0;
 			StopAllCoroutines();
 		}
+		pingRoutine = StartCoroutine(PingRoutine());
+		internetRoutine = StartCoroutine(CheckInternetRoutine());
 	}
 
 	/// <summary>
@@ -1533,9 +1535,9 @@ public class OnLineGameManager : MonoBehaviour
 			yield return new WaitForSeconds(0.5f);
 			UIPlayer[id].Timertext.text = "";
 			yield return new WaitForSeconds(0.5f);
-			UIPlayer[id].hideTimer();
 			i++;
 		}
+		UIPlayer[id].hideTimer();
 		for (int k = 0; k < 4; k++)
 		{
 			Game[id].Player[k].DeActiveMe();
@@ -1737,10 +1739,17 @@ public class OnLineGameManager : MonoBehaviour
 				for (int j = 0; j < rootObject.table.users[i].tokens.Count; j++)
 				{
 					int tile = rootObject.table.users[i].tokens[j];
+					// A token leaves the cell list it stood on, and joins the list of the cell it
+					// is put on, so cell lookups see the rejoined board.
+					if (Game[i].Player[j].Index >= 0)
+					{
+						Game[i].Way[Game[i].Player[j].Index].Players.Remove(Game[i].Player[j]);
+					}
 					if (tile != -1 && tile != 56)
 					{
 						Game[i].Player[j].IsActive = true;
 						Game[i].Player[j].Index = tile;
+						Game[i].Way[tile].Players.Add(Game[i].Player[j]);
 						Game[i].Player[j].transform.SetParent(Game[i].Way[tile].transform);
 						SetChild.Instance.SetGridChild(Game[i].Way[tile]);
 					}
@@ -1748,6 +1757,7 @@ public class OnLineGameManager : MonoBehaviour
 					{
 						Game[i].Player[j].IsActive = true;
 						Game[i].Player[j].Index = tile;
+						Game[i].Way[tile].Players.Add(Game[i].Player[j]);
 						Game[i].Player[j].transform.SetParent(Game[i].Way[tile].transform);
 						SetChild.Instance.SetGridChild(Game[i].Way[tile]);
 						Game[i].Player[j].IsFinished = true;
@@ -1783,7 +1793,7 @@ public class OnLineGameManager : MonoBehaviour
 				UIPlayer[l].Timertext.text = "";
 				Game[l].Dice.gameObject.SetActive(value: false);
 			}
-			else if (rootObject.table.users[l].rank > 0 && rootObject.table.users[l].rank < 3)
+			else if (rootObject.table.users[l].rank > 0 && rootObject.table.users[l].rank < 4)
 			{
 				Game[l].ISWin = true;
 				UIPlayer[l].LeftImage.transform.localScale = Vector3.one;
@@ -1855,6 +1865,7 @@ public class OnLineGameManager : MonoBehaviour
 		catch (Exception)
 		{
 		}
+		www.Dispose();
 		yield return null;
 	}
 
@@ -1898,6 +1909,11 @@ public class OnLineGameManager : MonoBehaviour
 		GameDefaults.MyLog("disconnect" + e.name + " " + e.data);
 		GameDefaults.MyLog(socket.sid);
 		ToastMessage.Instance.showToastOnUiThread("Something went wrong please check your internet");
+	}
+
+	public void connect_error(SocketIOEvent e)
+	{
+		GameDefaults.MyLog("connect_error " + e.data.ToString());
 	}
 
 	private void OnplayerLeft(SocketIOEvent e)
@@ -2048,12 +2064,11 @@ public class OnLineGameManager : MonoBehaviour
 		{
 			if (rootObject.table.users[j].is_active && !rootObject.table.users[j].is_left)
 			{
-				// The match by userId decides only the loop length. The tiles are read by seat
-				// index j, so tokensData must arrive in seat order.
+				// The seat's tiles are found by its user id, whatever the order of tokensData.
 				TokenData foundTokenData = tokensData.Find((TokenData x) => x.userId.Equals(rootObject.table.users[j].id));
 				for (int k = 0; k < foundTokenData.tokenTiles.Length; k++)
 				{
-					int tile = tokensData[j].tokenTiles[k];
+					int tile = foundTokenData.tokenTiles[k];
 					if (tile != -1 && tile != 56)
 					{
 						Game[j].Player[k].IsActive = true;
@@ -2101,11 +2116,9 @@ public class OnLineGameManager : MonoBehaviour
 		GameDefaults.MyLog("Onmake_diceroll " + e.data.ToString());
 		LogInfo.text = LogInfo.text + "\nOnmake_diceroll " + e.data.ToString();
 		JSONNode json = JSON.Parse(e.data.ToString());
-		// Token positions are applied before the room filter below, so this runs even for events
-		// carrying another room.
-		SetTokens(json);
 		if (!((string)json["room"] != rootObject.table.room))
 		{
+			SetTokens(json);
 			int position = int.Parse((string)json["position"]);
 			CurrentTurn = position;
 			ReplaceDiceArray(json["dices_rolled"]);
@@ -2196,11 +2209,11 @@ public class OnLineGameManager : MonoBehaviour
 	{
 		Debug.Log("New On Make Move DiceArrayCount : " + DiceArray.Count);
 		JSONNode node = JSON.Parse(e.data.ToString());
-		ReplaceDiceArray(node["dices_rolled"]);
-		Debug.Log("New On Make Move DiceArrayCount : " + DiceArray.Count);
 		GameDefaults.MyLog("NewOnMakeMove " + e.data.ToString());
 		if (!((string)node["room"] != rootObject.table.room))
 		{
+			ReplaceDiceArray(node["dices_rolled"]);
+			Debug.Log("New On Make Move DiceArrayCount : " + DiceArray.Count);
 			LogInfo.text = LogInfo.text + "\nOnmake_move " + e.data.ToString();
 			int position = int.Parse((string)node["position"]);
 			CurrentTurn = position;
@@ -2892,11 +2905,11 @@ public class OnLineGameManager : MonoBehaviour
 		{
 			if (!hasFocus)
 			{
-				ExitTime = Time.fixedTime;
+				ExitTime = Time.realtimeSinceStartup;
 			}
 			else
 			{
-				float diff = Time.fixedTime - ExitTime;
+				float diff = Time.realtimeSinceStartup - ExitTime;
 				GameDefaults.MyLog("diff " + diff);
 				// If focus returns more than 90 s after it was lost, the game returns to scene 1
 				// instead of resuming.
@@ -2950,10 +2963,7 @@ public class OnLineGameManager : MonoBehaviour
 	public void SubscribeEvent()
 	{
 		socket.On("connect", connect);
-		socket.On("connect_error", delegate(SocketIOEvent obj)
-		{
-			GameDefaults.MyLog("connect_error " + obj.data.ToString());
-		});
+		socket.On("connect_error", connect_error);
 		socket.On("disconnect", disconnect);
 		socket.On("playerJoin", OnplayerJoin);
 		socket.On("playerLeft", OnplayerLeft);
@@ -2976,6 +2986,7 @@ public class OnLineGameManager : MonoBehaviour
 	public void UnSubscribeEvent()
 	{
 		socket.Off("connect", connect);
+		socket.Off("connect_error", connect_error);
 		socket.Off("disconnect", disconnect);
 		socket.Off("playerJoin", OnplayerJoin);
 		socket.Off("playerLeft", OnplayerLeft);

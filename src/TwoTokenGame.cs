@@ -464,12 +464,12 @@ public class TwoTokenGame : MonoBehaviour
 
                         // On reconnect during a roll, the last entry in dices_rolled is the roll
                         // still in progress and is dropped. A single roll that is not a 6 clears
-                        // the whole list, which leaves no pending dice.
+                        // the whole list, which leaves no pending dice; an empty list stays empty.
                         if (!DiceArray.Contains(6) && DiceArray.Count == 1)
                         {
                             DiceArray.Clear();
                         }
-                        else
+                        else if (DiceArray.Count > 0)
                         {
                             DiceArray.RemoveAt(DiceArray.Count - 1);
                         }
@@ -587,7 +587,7 @@ public class TwoTokenGame : MonoBehaviour
                         {
                             DiceArray.Clear();
                         }
-                        else
+                        else if (DiceArray.Count > 0)
                         {
                             DiceArray.RemoveAt(DiceArray.Count - 1);
                         }
@@ -1326,7 +1326,7 @@ public class TwoTokenGame : MonoBehaviour
             SpecialMove = 0;
             DiceValue = 0;
             // StopAllCoroutines also stops the ping and internet monitors, as well as the turn
-            // timer.
+            // timer; the monitors are started again below.
             StopAllCoroutines();
         }
         else
@@ -1350,6 +1350,8 @@ public class TwoTokenGame : MonoBehaviour
             DiceValue = 0;
             StopAllCoroutines();
         }
+        pingRoutine = StartCoroutine(PingRoutine());
+        internetRoutine = StartCoroutine(CheckInternetRoutine());
     }
 
     /// <summary>
@@ -1580,8 +1582,8 @@ public class TwoTokenGame : MonoBehaviour
             yield return new WaitForSeconds(0.5f);
             UIPlayer[id].Timertext.text = "";
             yield return new WaitForSeconds(0.5f);
-            UIPlayer[id].hideTimer();
         }
+        UIPlayer[id].hideTimer();
 
         for (int i = 0; i < 2; i++)
         {
@@ -1797,10 +1799,17 @@ public class TwoTokenGame : MonoBehaviour
                 for (int j = 0; j < rootObject.table.users[i].tokens.Count; j++)
                 {
                     int Tokenindex = rootObject.table.users[i].tokens[j];
+                    // A token leaves the cell list it stood on, and joins the list of the cell it
+                    // is put on, so cell lookups see the rejoined board.
+                    if (Game[i].Player[j].Index >= 0)
+                    {
+                        Game[i].Way[Game[i].Player[j].Index].Players.Remove(Game[i].Player[j]);
+                    }
                     if (Tokenindex != -1 && Tokenindex != 56)
                     {
                         Game[i].Player[j].IsActive = true;
                         Game[i].Player[j].Index = Tokenindex;
+                        Game[i].Way[Tokenindex].Players.Add(Game[i].Player[j]);
                         Game[i].Player[j].transform.SetParent(Game[i].Way[Tokenindex].transform);
                         SetChild.Instance.SetGridChild(Game[i].Way[Tokenindex]);
                         // Put On Current Path
@@ -1809,6 +1818,7 @@ public class TwoTokenGame : MonoBehaviour
                     {
                         Game[i].Player[j].IsActive = true;
                         Game[i].Player[j].Index = Tokenindex;
+                        Game[i].Way[Tokenindex].Players.Add(Game[i].Player[j]);
                         Game[i].Player[j].transform.SetParent(Game[i].Way[Tokenindex].transform);
                         SetChild.Instance.SetGridChild(Game[i].Way[Tokenindex]);
                         Game[i].Player[j].IsFinished = true;
@@ -1848,7 +1858,7 @@ public class TwoTokenGame : MonoBehaviour
                 Game[i].Dice.gameObject.SetActive(false);
 
             }
-            else if (rootObject.table.users[i].rank > 0 && rootObject.table.users[i].rank < 3)
+            else if (rootObject.table.users[i].rank > 0 && rootObject.table.users[i].rank < 4)
             {
                 Game[i].ISWin = true;
                 UIPlayer[i].LeftImage.transform.localScale = Vector3.one;
@@ -1929,6 +1939,7 @@ public class TwoTokenGame : MonoBehaviour
         {
 
         }
+        www.Dispose();
         yield return null;
     }
     #endregion
@@ -1986,6 +1997,11 @@ public class TwoTokenGame : MonoBehaviour
         GameDefaults.MyLog(socket.sid);
 
         ToastMessage.Instance.showToastOnUiThread("Something went wrong please check your internet");
+    }
+
+    public void connect_error(SocketIOEvent e)
+    {
+        GameDefaults.MyLog("connect_error " + e.data.ToString());
     }
 
     void OnplayerLeft(SocketIOEvent e)
@@ -2151,12 +2167,11 @@ public class TwoTokenGame : MonoBehaviour
         {
             if (rootObject.table.users[i].is_active && !rootObject.table.users[i].is_left)
             {
-                // temp is found by user id, but the tiles are read from tokensData[i] by slot.
-                // Both give the same entry only when the server lists tokens in seat order.
+                // The seat's tiles are found by its user id, whatever the order of tokensData.
                 TokenData temp = tokensData.Find(x => (x.userId.Equals(rootObject.table.users[i].id)));
                 for (int j = 0; j < temp.Two_tokenTiles.Length; j++)
                 {
-                    int Tokenindex = tokensData[i].Two_tokenTiles[j];
+                    int Tokenindex = temp.Two_tokenTiles[j];
                     if (Tokenindex != -1 && Tokenindex != 56)
                     {
                         Game[i].Player[j].IsActive = true;
@@ -2205,14 +2220,12 @@ public class TwoTokenGame : MonoBehaviour
     void NewOnMakeDiceRoll(SocketIOEvent e)
     {
         JSONNode node = JSONNode.Parse(e.data.ToString());
-        // Token positions are applied before the room check, so an event for another room still
-        // rewrites the local board.
-        SetTokens(node);
         string s1 = (string)(node["room"]);
         if (s1 != rootObject.table.room)
         {
             return;
         }
+        SetTokens(node);
 
         int playerIndex = int.Parse((string)(node["position"]));
         CurrentTurn = playerIndex;
@@ -2315,14 +2328,12 @@ public class TwoTokenGame : MonoBehaviour
     void NewOnMakeMove(SocketIOEvent e)
     {
         JSONNode node = JSONNode.Parse(e.data.ToString());
-        // dices_rolled replaces DiceArray before the room check, the same way SetTokens does in
-        // NewOnMakeDiceRoll.
-        ReplaceDiceArray(node["dices_rolled"]);
         string s1 = (string)(node["room"]);
         if (s1 != rootObject.table.room)
         {
             return;
         }
+        ReplaceDiceArray(node["dices_rolled"]);
         LogInfo.text += "\nOnmake_move " + e.data.ToString();
 
         int currentplayerId = int.Parse((string)(node["position"]));
@@ -3098,13 +3109,11 @@ public class TwoTokenGame : MonoBehaviour
         }
         if (!hasFocus)
         {
-            // Time.fixedTime does not advance while the app is unfocused, so this gap reflects
-            // game time rather than real time.
-            ExitTime = Time.fixedTime;
+            ExitTime = Time.realtimeSinceStartup;
         }
         else
         {
-            float diff = Time.fixedTime - ExitTime;
+            float diff = Time.realtimeSinceStartup - ExitTime;
             GameDefaults.MyLog("diff " + diff);
             // Being away more than 90 s sends the player back to scene 1 instead of rejoining.
             if (diff > 90)
@@ -3156,10 +3165,7 @@ public class TwoTokenGame : MonoBehaviour
     public void SubscribeEvent()
     {
         socket.On("connect", connect);
-        socket.On("connect_error", (e) =>
-        {
-            GameDefaults.MyLog("connect_error " + e.data.ToString());
-        });
+        socket.On("connect_error", connect_error);
         socket.On("disconnect", disconnect);
         socket.On("playerJoin", OnplayerJoin);
         socket.On("playerLeft", OnplayerLeft);
@@ -3182,6 +3188,7 @@ public class TwoTokenGame : MonoBehaviour
     public void UnSubscribeEvent()
     {
         socket.Off("connect", connect);
+        socket.Off("connect_error", connect_error);
         socket.Off("disconnect", disconnect);
         socket.Off("playerJoin", OnplayerJoin);
         socket.Off("playerLeft", OnplayerLeft);

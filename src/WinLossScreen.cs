@@ -244,19 +244,18 @@ public class WinLossScreen : MonoBehaviour
         }
         else if(noofplayer == 3)
         {
-            // Drops the fourth sorted entry and removes slot 1 from lossers, so the former slots
-            // 0, 2 and 3 become positions 0 to 2. The removal stays on this component, and later
-            // calls see one slot fewer.
+            // Drops the fourth sorted entry and leaves out slot 1, so the slots 0, 2 and 3 take
+            // positions 0 to 2. lossers itself keeps all four slots for later calls.
             gamedata.RemoveAt(3);
             lossers[1].Parent.SetActive(false);
-            lossers.RemoveAt(1);
+            List<LosserUI> slots = lossers.Where((slot, n) => n != 1).ToList();
 
             for (int i=0;i< gamedata.Count;i++)
             {
                 Debug.Log(gamedata[i].name);
-                lossers[i].txtName.text = gamedata[i].name;
-                lossers[i].txtWinamount.text = gamedata[i].amount.ToString();
-                lossers[i].ProfilePic.texture = UIPlayer[gamedata[i].player_index].ProfilePic.texture;
+                slots[i].txtName.text = gamedata[i].name;
+                slots[i].txtWinamount.text = gamedata[i].amount.ToString();
+                slots[i].ProfilePic.texture = UIPlayer[gamedata[i].player_index].ProfilePic.texture;
             }
         }
         else

@@ -331,10 +331,10 @@ public class FourTokenGameTests : EngineTest
         Assert.Equal(-1, token.Index);
         Assert.False(token.IsActive);
         Assert.Empty(M.Game[2].Way[9].Players);
-        // A token placed from the table is listed on its cell only once it has moved: killed, it goes home at once.
+        // A token placed from the table is listed on its cell too: killed, it walks back the same way.
         Send("token_killed", new { room = "1234", dead_tokens = new[] { new { user = 2, token = 1 } } });
-        Engine.Run(0.1f);
-        Assert.Same(yard, Token(2, 1).transform.parent);
+        Assert.True(RunUntil(() => Token(2, 1).transform.parent == yard, 4f));
+        Assert.Empty(M.Game[2].Way[20].Players);
         Assert.Equal(-1, Token(2, 1).Index);
         Assert.Empty(Engine.Exceptions);
     }
@@ -363,7 +363,7 @@ public class FourTokenGameTests : EngineTest
 
     [Theory]
     [InlineData(4, 0, "b c player1 d")]
-    [InlineData(3, 2, "b player1 c")]
+    [InlineData(3, 2, "b  player1 c")]
     [InlineData(2, 2, "b   Asha")]
     public void EndGameShowsTheLossPanelWithTheRankedPlayers(int players, int myRank, string slots)
     {
@@ -378,6 +378,7 @@ public class FourTokenGameTests : EngineTest
         Assert.True(screen.LossUI.activeSelf);
         Assert.Equal("Room Code : 1234", screen.txtlossroomcode.text);
         Assert.Equal(slots, string.Join(" ", screen.lossers.Select(l => l.Parent.activeSelf ? l.txtName.text : "")));
+        Assert.Equal(4, screen.lossers.Count);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -424,6 +425,10 @@ public class FourTokenGameTests : EngineTest
         Assert.All(M.Game[0].Player, p => Assert.False(p.gameObject.activeSelf));
         Assert.True(M.UIPlayer[0].LeftImage.gameObject.activeSelf);
         Assert.Same(M.TopUI, Token(0, 0).transform.parent);
+        // The ping goes on after the skips.
+        int pings = Received("ping").Length;
+        Engine.Run(11f);
+        Assert.True(Received("ping").Length > pings);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -459,6 +464,7 @@ public class FourTokenGameTests : EngineTest
         Engine.Run(0.1f);
         Assert.Single(Received("join_previous"));
         Assert.Same(M.Game[0].Way[12].transform, Token(0, 0).transform.parent);
+        Assert.Contains(Token(0, 0), M.Game[0].Way[12].Players);
         // A roll turn drops the roll in progress and keeps the pending 6.
         Assert.Equal(new[] { 6 }, M.DiceArray);
         Assert.Equal("6", M.Game[0].Dice.image.sprite.name);
@@ -468,6 +474,15 @@ public class FourTokenGameTests : EngineTest
         Engine.Run(2.1f);
         Assert.Equal("29", M.UIPlayer[0].Timertext.text);
         Assert.False(OBTATIAHud.Instance.Hud.activeSelf);
+        // Back again on a roll turn before anything is rolled, with the token moved on meanwhile.
+        Key(KeyCode.M);
+        Table.dices_rolled = new List<int>();
+        Table.users[0].tokens = new List<int> { 15, -1, -1, -1 };
+        Key(KeyCode.N);
+        Engine.Run(0.1f);
+        Assert.Empty(M.DiceArray);
+        Assert.Equal(new[] { Token(0, 0) }, M.Game[0].Way[15].Players);
+        Assert.Empty(M.Game[0].Way[12].Players);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -552,6 +567,10 @@ public class FourTokenGameTests : EngineTest
         Engine.Run(0.1f);
         Assert.Same(M.Game[2].Way[7].transform, Token(2, 0).transform.parent);
         Assert.True(Token(2, 3).IsFinished);
+        // Each seat's tokens are found by user id, in whatever order they come.
+        Send("tokenList", new { room = "1234", tokens = new[] { new { user_id = Table.users[2].id, tokens = new[] { 9, -1, -1, 56 } }, new { user_id = Table.users[0].id, tokens = new[] { 3, -1, -1, -1 } } } });
+        Engine.Run(0.1f);
+        Assert.Equal((3, 9), (Token(0, 0).Index, Token(2, 0).Index));
         M.knock_knock();
         Engine.Run(0.1f);
         Assert.Equal("{\"test\":\"Hello\"}", Received("knock_knock").Single());
@@ -569,7 +588,12 @@ public class FourTokenGameTests : EngineTest
         Send("move_made", new { room = "9999", player_index = "2", token_index = "0", dice_value = "4" });
         Send("received_emoji", new { room = "9999", position = "2", emoji_index = "1" });
         Send("token_killed", new { room = "9999", dead_tokens = new[] { new { user = 2, token = 0 } } });
+        var dice = M.DiceArray.ToList();
+        var tokens = new[] { new { user_id = Table.users[0].id, tokens = new[] { 1, -1, -1, -1 } }, new { user_id = Table.users[2].id, tokens = new[] { 40, -1, -1, -1 } } };
+        Send("make_diceroll", new { room = "9999", position = 2, dices_rolled = new[] { 3 }, dice = 3, tokens });
+        Send("make_move", new { room = "9999", position = 2, dices_rolled = new[] { 6, 2 } });
         Engine.Run(1f);
+        Assert.Equal(dice, M.DiceArray);
         Assert.True(M.UIPlayer[2].Parent.activeSelf);
         Assert.False(M.UIPlayer[2].LeftImage.gameObject.activeSelf);
         Assert.Equal("life on", M.UIPlayer[2].Health[2].sprite.name);

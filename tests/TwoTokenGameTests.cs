@@ -179,6 +179,13 @@ public class TwoTokenGameTests : EngineTest
 
         Send("dice_rolled", "{'room':'4321','position':2,'dice_value':4}");
         Assert.True(RunUntil(() => G.Game[2].Dice.image.sprite.name == "4", 1f));
+        // Another room's roll and move leave this board and its dice alone.
+        Tokens(2, 40, -1);
+        Send("make_diceroll", "{'room':'9999','position':2,'dices_rolled':[3],'dice':3,'tokens':" + TokenList() + "}");
+        Send("make_move", "{'room':'9999','position':2,'dices_rolled':[1]}");
+        Engine.Run(0.2f);
+        Assert.Equal(-1, Token(2, 0).Index);
+        Assert.Equal(new[] { 6, 5 }, G.DiceArray);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -354,6 +361,10 @@ public class TwoTokenGameTests : EngineTest
         Assert.False(G.Game[0].ISAvailable);
         Assert.False(Token(0, 0).gameObject.activeSelf);
         Assert.True(G.UIPlayer[0].LeftImage.gameObject.activeSelf);
+        // The ping goes on after the skips.
+        int pings = Count("ping");
+        Engine.Run(11f);
+        Assert.True(Count("ping") > pings);
 
         Input.SimulateKeyUp(KeyCode.Escape);
         Engine.Step();
@@ -389,7 +400,16 @@ public class TwoTokenGameTests : EngineTest
         Assert.Equal(G.Game[2].Way[35].transform, Token(2, 0).transform.parent);
         Assert.Equal(2, G.CurrentTurn);
         Assert.Equal("5", G.Game[2].Dice.image.sprite.name);
+        Assert.Contains(Token(2, 0), G.Game[2].Way[35].Players);
+        Assert.Empty(G.Game[2].Way[30].Players);
         Assert.True(RunUntil(() => !OBTATIAHud.Instance.Hud.activeSelf, 2.5f));
+        // Back again on a roll turn before anything is rolled.
+        Engine.Broadcast("OnApplicationPause", true);
+        Table.dices_rolled = new();
+        Table.current_turn_type = "roll";
+        Engine.Broadcast("OnApplicationPause", false);
+        Assert.True(RunUntil(() => !OBTATIAHud.Instance.Hud.activeSelf, 3f));
+        Assert.Empty(G.DiceArray);
 
         // A reconnect shows the key again and rejoins.
         Server.Send("connect", (string)null);
@@ -447,6 +467,11 @@ public class TwoTokenGameTests : EngineTest
         Assert.Empty(G.DiceArray);
         Assert.False(OBTATIAHud.Instance.Hud.activeSelf);
         Assert.False(G.JoinfaliedUI.activeSelf);
+        // A reload on a roll turn before anything is rolled restores the board too.
+        Table.dices_rolled = new();
+        Load("room=4321", "players=4", "rejoin");
+        Assert.True(RunUntil(() => Count("join_previous") == 2 && G.ISSeated, 3f));
+        Assert.Equal(3, Token(0, 0).Index);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -462,6 +487,10 @@ public class TwoTokenGameTests : EngineTest
         Assert.True(Token(2, 1).IsFinished);
         Assert.Equal(new[] { 7, 56 }, G.tokensData[2].Two_tokenTiles);
         Assert.True(Token(0, 0).gameObject.activeSelf && !Token(1, 0).gameObject.activeSelf);
+        // Each seat's tokens are found by user id, in whatever order they come.
+        Send("tokenList", "{'room':'4321','tokens':[{'user_id':'" + Table.users[2].id + "','tokens':[9,56]},{'user_id':'" + Table.users[0].id + "','tokens':[2,-1]}]}");
+        Assert.True(RunUntil(() => Token(2, 0).Index == 9, 0.2f));
+        Assert.Equal(2, Token(0, 0).Index);
 
         string logged = null;
         System.Action<string> log = text => logged = text;

@@ -37,6 +37,7 @@ namespace UnityEngine
             Time.deltaTime = deltaTime * Time.timeScale;
             Time.time += Time.deltaTime;
             Time.fixedTime = Time.time;
+            Time.realtimeSinceStartup += deltaTime;
             Input.NextFrame();
             foreach (var b in behaviours.ToArray())
                 if (b.awoken && !b.started && Live(b))

@@ -167,6 +167,8 @@ namespace UnityEngine
         public string error => fetch.IsFaulted ? fetch.Exception.GetBaseException().Message : null;
         public byte[] bytes => fetch.IsCompletedSuccessfully ? fetch.Result : new byte[0];
         public string text => System.Text.Encoding.UTF8.GetString(bytes);
+        /// <summary>Nothing native to release here.</summary>
+        public void Dispose() { }
 
         /// <summary>A texture of the image's size (read from a PNG header); decoding the pixels is a renderer's work.</summary>
         public Texture2D texture

@@ -13,6 +13,8 @@ namespace UnityEngine
         public static float fixedTime { get; internal set; }
         public static int frameCount { get; internal set; }
         public static float timeScale { get; set; } = 1f;
+        /// <summary>Unscaled time of the frame loop: the host steps it in real time.</summary>
+        public static float realtimeSinceStartup { get; internal set; }
     }
 
     public interface ILogger
