@@ -10,6 +10,11 @@ public class AdgydeEventManager : MonoBehaviour
 
     public void Awake()
     {
+        if (instance != null)
+        {
+            Destroy(gameObject);
+            return;
+        }
         instance = this;
 
         AdgydeManager.SharedInstance.Adgyde_Init(adgydeAppkey, "Organic");
@@ -20,6 +25,7 @@ public class AdgydeEventManager : MonoBehaviour
     }
     public void Start()
     {
+        if (instance != this) return;
         AdgydeManager.SharedInstance.CallOnStart();
 
         AdgydeManager.SharedInstance.InitialiseFirebase();

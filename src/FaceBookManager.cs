@@ -142,7 +142,7 @@ public class FaceBookManager : MonoBehaviour
         }
         else
         {
-            Time.timeScale = 0;
+            Time.timeScale = 1;
         }
     }
     #endregion
@@ -343,6 +343,11 @@ public class FaceBookManager : MonoBehaviour
     void LeaderCallBack(IResult result)
     {
         Debug.Log(result.RawResult);
+        if (result.Error != null)
+        {
+            Debug.Log(result.Error);
+            return;
+        }
 
         var dict = Json.Deserialize(result.RawResult.ToString()) as Dictionary<string, object>;
 

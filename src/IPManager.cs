@@ -14,8 +14,8 @@ public enum ADDRESSFAM
 public class IPManager : MonoBehaviour
 {
     /// <summary>
-    /// Logs each interface's gateway collection, then each unicast address of Wi-Fi and Ethernet
-    /// interfaces only.
+    /// Logs each interface's gateway collection, then each IPv4 unicast address of Wi-Fi and
+    /// Ethernet interfaces only.
     /// </summary>
     void Start()
     {
@@ -30,7 +30,6 @@ public class IPManager : MonoBehaviour
                     {
                         Debug.Log(ip.Address);
                     }
-                    Debug.Log(ip.Address);
                 }
             }
         }

@@ -120,8 +120,9 @@ public class PushManager : MonoBehaviour
             if (additionalData != null)
             {
                 // For a join request, allow and deny both toast the room value from
-                // additionalData; other methods and other button ids do nothing.
-                if (additionalData["method"].ToString() == "join")
+                // additionalData; other methods, data without a method or room and other button ids
+                // do nothing.
+                if (additionalData.ContainsKey("method") && additionalData.ContainsKey("room") && additionalData["method"].ToString() == "join")
                 {
                     if (actionID == "allow")
                     {

@@ -55,6 +55,10 @@ public class ServiceTests : EngineTest, System.IDisposable
         Assert.Same(fb.UserPic.texture, TitleScreen.Instance.FBPic.texture);
         Assert.True(panel.LoggedInObject.activeSelf);
         Assert.False(panel.LoggedOutObject.activeSelf);
+        FB.DeliverHideUnity(false);
+        Assert.Equal(0, Time.timeScale);
+        FB.DeliverHideUnity(true);
+        Assert.Equal(1, Time.timeScale);
 
         Tap(panel, "Share");
         Assert.Contains("FeedShare https://example.com/app Crazy Colors", FB.Calls);
@@ -254,6 +258,9 @@ public class ServiceTests : EngineTest, System.IDisposable
     public void AnalyticsStartsAtBootForwardsTheTokenAfterTwentySecondsAndSendsEvents()
     {
         Boot();
+        // The boot scene loaded again brings its manager once more.
+        Object.Instantiate(AdgydeEventManager.instance.gameObject);
+        Engine.Step();
         AdgydeManager sdk = AdgydeManager.SharedInstance;
         Assert.Equal(new[] { "Adgyde_Init host-app-key Organic", "setCurrentScreen Lobby_Screen", "OnImeiPermission True", "CallOnStart", "InitialiseFirebase" }, sdk.Calls);
         FirebaseMessaging.DeliverToken("early");

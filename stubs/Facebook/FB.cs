@@ -32,6 +32,7 @@ namespace Facebook.Unity
         public static bool IsLoggedIn { get; set; }
 
         static int callbackId;
+        static HideUnityDelegate onHide;
 
         static FB() { Reset(); }
 
@@ -42,15 +43,19 @@ namespace Facebook.Unity
             Friends = new List<Friend> { new Friend("1000000000000002", "Ann", "Lee"), new Friend("1000000000000003", "Ravi", "Shah") };
             LoginOutcome = FBOutcome.Success; ShareOutcome = FBOutcome.Success;
             Calls = new List<string>(); GrantedPermissions = new List<string>();
-            IsInitialized = false; IsLoggedIn = false; callbackId = 0;
+            IsInitialized = false; IsLoggedIn = false; callbackId = 0; onHide = null;
         }
 
         public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null)
         {
             Calls.Add("Init");
             IsInitialized = true;
+            onHide = onHideUnity;
             if (onInitComplete != null) onInitComplete();
         }
+
+        /// <summary>Test entry: an SDK dialog covers the game (false) or closes and shows it again (true).</summary>
+        public static void DeliverHideUnity(bool isUnityShown) { if (onHide != null) onHide(isUnityShown); }
 
         public static void GetAppLink(FacebookDelegate<IAppLinkResult> callback)
         {
