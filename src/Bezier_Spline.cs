@@ -22,7 +22,7 @@ public class Bezier_Spline : MonoBehaviour{
     {
         lineRenderer=GetComponent<LineRenderer>();
         lineRenderer.useWorldSpace=true;//Maybe, there are some problems with local space
-        lineRenderer.material=new Material(Shader.Find("Unlit/Color"));
+        lineRenderer.material=new Material(Shader.Find("Sprites/Default"));
     }
 
     void Update()

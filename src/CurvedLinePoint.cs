@@ -24,6 +24,6 @@ public class CurvedLinePoint : MonoBehaviour
 
     private void OnDrawGizmosSelected()
     {
-        _ = transform.parent.GetComponent<CurvedLineRenderer>() != null;
+        _ = transform.parent != null && transform.parent.GetComponent<CurvedLineRenderer>() != null;
     }
 }

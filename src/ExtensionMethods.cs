@@ -215,7 +215,7 @@ public static class ExtensionMethods
         int newAmount = (int)amount;
         string output = newAmount.ToString();
 
-        if(amount < 0)
+        if(newAmount < 0)
         {
             output = output.Substring(1);
         }
@@ -248,7 +248,7 @@ public static class ExtensionMethods
             }
             second_half = second_half + "," + str[i] + str[i+1] + str[i+2];
 
-            if(amount < 0)
+            if(newAmount < 0)
             {
                 return "-" + second_half;
             }
@@ -257,7 +257,7 @@ public static class ExtensionMethods
         }
         else
         {
-            if(amount < 0)
+            if(newAmount < 0)
             {
                 return "-" + output;
             }

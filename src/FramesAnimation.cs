@@ -69,7 +69,8 @@ public class FramesAnimation : MonoBehaviour {
 
 		indexOfTexture ++ ;
 
-		// Without looping, nothing further is scheduled and the last frame stays on screen.
+		// Without looping, nothing further is scheduled, the last frame stays on screen and the state
+		// returns to NONE so StartAnimation can play it again.
 		if(indexOfTexture == textureArray.Length ) // animation has reached the end
 		{
 			indexOfTexture = 0;
@@ -78,6 +79,10 @@ public class FramesAnimation : MonoBehaviour {
 			{
 				// The loop delay is added once before frame 0 shows again.
 				Invoke("AnimationProcess" , delayBetweenAnimation + delayBetweenLoop ) ;
+			}
+			else
+			{
+				currentAnimationState = AnimationState.NONE;
 			}
 			
 		}

@@ -75,7 +75,7 @@ public class FramesAnimationX : MonoBehaviour
         indexOfTexture++;
 
         // After the last index the counter wraps to 0; without looping nothing more is queued, so
-        // playback ends showing the final texture.
+        // playback ends showing the final texture and the state returns to NONE for a replay.
         if (indexOfTexture == textureArray.Length)//All textures are played
         {
             indexOfTexture = 0;//Reset to first texture
@@ -83,6 +83,10 @@ public class FramesAnimationX : MonoBehaviour
             if (doLoopAnimation)//Play in loop? then set delay to animate
             {
                 Invoke("AnimationProcess", delayBetweenAnimation + delayBetweenLoop);
+            }
+            else
+            {
+                currentAnimationState = AnimationState.NONE;
             }
         }
         else

@@ -27,6 +27,7 @@ public class randomPrize : MonoBehaviour
         if (Input.GetKeyDown(KeyCode.A))
         {
             print(movingHandle.transform.rotation.eulerAngles.x);
+            StopAllCoroutines();
             StartCoroutine(RotateOverTime(rotation1, rotation2, 1 / speed));
         }
     }

@@ -219,14 +219,16 @@ public class ComponentTests : EngineTest
         return c;
     }
 
-    // Six frames at speed 2.5 give 0.1 s a frame; the loop waits 1 s more. The animation has just started.
+    // Six frames at speed 2.5 give 0.1 s a frame; the loop waits 1 s more. The animation has just started;
+    // once a one-shot has ended, Start plays it again.
     static void Drive(dynamic anim, Func<object> shown, object[] frames)
     {
         var steps = new (Action act, float run, int frame)[]
         {
             (null, 0.25f, 1), (() => anim.PauseAnimation(), 1f, 1), (() => anim.ResumeAnimation(), 0.15f, 2),
             (() => anim.StopAnimation(), 0.5f, 2), (() => { anim.StartAnimation(); anim.ResumeAnimation(); }, 0f, 0),
-            (null, 0.65f, 5), (null, 0.9f, 5), (null, 0.2f, 0), (() => anim.doLoopAnimation = false, 2f, 5)
+            (null, 0.65f, 5), (null, 0.9f, 5), (null, 0.2f, 0), (() => anim.doLoopAnimation = false, 2f, 5),
+            (() => anim.StartAnimation(), 0.25f, 1), (null, 1f, 5)
         };
         foreach (var step in steps)
         {
@@ -376,7 +378,7 @@ public class ComponentTests : EngineTest
         LineRenderer two = null;
         Place<Bezier_Spline>(b => (two, b.controlPoints) = (b.gameObject.AddComponent<LineRenderer>(), points.GetRange(0, 2)));
         Engine.Step();
-        Assert.Equal("Unlit/Color", line.material.shader.name);
+        Assert.Equal("Sprites/Default", line.material.shader.name);
         Assert.Equal((40, 0.5f), (line.positionCount, line.startWidth));
         Assert.Equal(new Vector3(1, 0, 0), line.GetPosition(0));
         Assert.Equal(new Vector3(2, 1, 0), line.GetPosition(20));
