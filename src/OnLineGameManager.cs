@@ -213,11 +213,10 @@ public class OnLineGameManager : MonoBehaviour
 
 	private void Awake()
 	{
-		socket = UnityEngine.Object.FindObjectOfType<SocketIOComponent>();
+		socket = FindObjectOfType<SocketIOComponent>();
 		pingRoutine = StartCoroutine(PingRoutine());
 		internetRoutine = StartCoroutine(CheckInternetRoutine());
-		Vector3 vector = Camera.main.ScreenToWorldPoint(Vector2.zero);
-		minScreenX = vector.x;
+		minScreenX = Camera.main.ScreenToWorldPoint(Vector2.zero).x;
 		// The right bound mirrors the left one, which assumes the camera is centred on x = 0.
 		maxScreenX = Mathf.Abs(minScreenX);
 	}
@@ -232,7 +231,7 @@ public class OnLineGameManager : MonoBehaviour
 			for (int j = 0; j < 4; j++)
 			{
 				Game[i].Player[j].DeActiveMe();
-				Game[i].Life = 3;
+				Game[i].Life = MAXLIFE;
 				Game[i].Dice.image.raycastTarget = false;
 			}
 		}
@@ -678,9 +677,8 @@ public class OnLineGameManager : MonoBehaviour
 	public void ReplaceDiceArray(JSONNode rolledDice)
 	{
 		DiceArray.Clear();
-		foreach (JSONNode item in rolledDice as JSONArray)
+		foreach (JSONNode diceNode in rolledDice as JSONArray)
 		{
-			JSONNode diceNode = item;
 			DiceArray.Add(int.Parse(diceNode.ToString()));
 			GameDefaults.MyLog(diceNode.ToString());
 		}
@@ -854,8 +852,8 @@ public class OnLineGameManager : MonoBehaviour
 		}
 		if (rightHandle.position.x > maxScreenX)
 		{
-			float offset2 = maxScreenX - rightHandle.position.x;
-			valueSelectionContainer.position = new Vector3(valueSelectionContainer.position.x + offset2, valueSelectionContainer.position.y, valueSelectionContainer.position.z);
+			float offset = maxScreenX - rightHandle.position.x;
+			valueSelectionContainer.position = new Vector3(valueSelectionContainer.position.x + offset, valueSelectionContainer.position.y, valueSelectionContainer.position.z);
 		}
 	}
 
@@ -1422,18 +1420,18 @@ public class OnLineGameManager : MonoBehaviour
 	/// </summary>
 	public int RemoveIndex(GridElement Path, int expact_player)
 	{
-		int[] array = new int[4];
+		int[] tokensPerSeat = new int[4];
 		for (int i = 0; i < Path.Players.Count; i++)
 		{
 			if (Path.Players[i].PlayerID != expact_player)
 			{
-				array[Path.Players[i].PlayerID]++;
+				tokensPerSeat[Path.Players[i].PlayerID]++;
 			}
 		}
 		int targetPlayer = -1;
-		for (int j = 0; j < array.Length; j++)
+		for (int j = 0; j < tokensPerSeat.Length; j++)
 		{
-			if (array[j] == 1)
+			if (tokensPerSeat[j] == 1)
 			{
 				targetPlayer = j;
 			}
@@ -1500,9 +1498,7 @@ public class OnLineGameManager : MonoBehaviour
 		while (i <= duration)
 		{
 			yield return new WaitForSeconds(1f);
-			Text timertext = UIPlayer[id].Timertext;
-			int remaining = duration - i;
-			timertext.text = remaining.ToString("00");
+			UIPlayer[id].Timertext.text = (duration - i).ToString("00");
 			if (CurrentTurn == LOCALPLAYERID)
 			{
 				// The warning sounds play only on the local turn, after 20 s and again after 24 s.
@@ -1648,8 +1644,7 @@ public class OnLineGameManager : MonoBehaviour
 			Game[l].Dice.onClick.RemoveAllListeners();
 			// The closure gets its own copy, starting at 1, so that every dice button keeps its
 			// own number.
-			int diceNumber = l;
-			diceNumber++;
+			int diceNumber = l + 1;
 			Game[l].Dice.onClick.AddListener(delegate
 			{
 				DiceThrow(diceNumber);
@@ -1822,17 +1817,17 @@ public class OnLineGameManager : MonoBehaviour
 		{
 			return false;
 		}
-		int[] array = new int[4];
+		int[] tokensPerSeat = new int[4];
 		for (int i = 0; i < Way.Players.Count; i++)
 		{
 			if (Way.Players[i].PlayerID != playerid)
 			{
-				array[Way.Players[i].PlayerID]++;
+				tokensPerSeat[Way.Players[i].PlayerID]++;
 			}
 		}
-		for (int j = 0; j < array.Length; j++)
+		for (int j = 0; j < tokensPerSeat.Length; j++)
 		{
-			if (array[j] == 1)
+			if (tokensPerSeat[j] == 1)
 			{
 				GameDefaults.MyLog("Found " + j);
 				return true;
@@ -1920,7 +1915,7 @@ public class OnLineGameManager : MonoBehaviour
 	{
 		GameDefaults.MyLog("OnplayerLeft " + e.data.ToString());
 		// Events for other rooms are ignored.
-		if (!(ExtensionMethods.JsonToString(e.data.GetField("room").ToString()) != rootObject.table.room))
+		if (ExtensionMethods.JsonToString(e.data.GetField("room").ToString()) == rootObject.table.room)
 		{
 			LogInfo.text = LogInfo.text + "\nOnplayerLeft " + e.data.ToString();
 			int position = int.Parse(e.data.GetField("position").ToString());
@@ -1959,7 +1954,7 @@ public class OnLineGameManager : MonoBehaviour
 	private void OnplayerJoin(SocketIOEvent e)
 	{
 		GameDefaults.MyLog("OnplayerJoin " + e.data.ToString());
-		if (!(ExtensionMethods.JsonToString(e.data.GetField("room").ToString()) != rootObject.table.room))
+		if (ExtensionMethods.JsonToString(e.data.GetField("room").ToString()) == rootObject.table.room)
 		{
 			LogInfo.text = LogInfo.text + "\nOnplayerJoin " + e.data.ToString();
 			// position is a server seat index, which the rotated lists accept directly.
@@ -1989,9 +1984,9 @@ public class OnLineGameManager : MonoBehaviour
 	private void OnstartGame(SocketIOEvent e)
 	{
 		GameDefaults.MyLog("OnstartGame " + e.data.ToString());
-		string text = ExtensionMethods.JsonToString(e.data.GetField("room").ToString());
-		GameDefaults.MyLog(text);
-		if (!(text != rootObject.table.room))
+		string room = ExtensionMethods.JsonToString(e.data.GetField("room").ToString());
+		GameDefaults.MyLog(room);
+		if (room == rootObject.table.room)
 		{
 			if (Waiting != null)
 			{
@@ -2039,15 +2034,13 @@ public class OnLineGameManager : MonoBehaviour
 	public void SetTokens(JSONNode node)
 	{
 		tokensData.Clear();
-		foreach (JSONNode item in node["tokens"] as JSONArray)
+		foreach (JSONNode entry in node["tokens"] as JSONArray)
 		{
-			JSONNode entry = item;
 			TokenData tokenData = new TokenData();
 			tokenData.userId = entry["user_id"];
 			int tileIndex = 0;
-			foreach (JSONNode tileItem in entry["tokens"] as JSONArray)
+			foreach (JSONNode tileNode in entry["tokens"] as JSONArray)
 			{
-				JSONNode tileNode = tileItem;
 				// tokenTiles has a fixed length. A user with more tile entries than that throws
 				// here.
 				tokenData.tokenTiles[tileIndex] = int.Parse(tileNode.ToString());
@@ -2116,7 +2109,7 @@ public class OnLineGameManager : MonoBehaviour
 		GameDefaults.MyLog("Onmake_diceroll " + e.data.ToString());
 		LogInfo.text = LogInfo.text + "\nOnmake_diceroll " + e.data.ToString();
 		JSONNode json = JSON.Parse(e.data.ToString());
-		if (!((string)json["room"] != rootObject.table.room))
+		if ((string)json["room"] == rootObject.table.room)
 		{
 			SetTokens(json);
 			int position = int.Parse((string)json["position"]);
@@ -2151,7 +2144,7 @@ public class OnLineGameManager : MonoBehaviour
 	{
 		JSONNode node = JSON.Parse(e.data.ToString());
 		GameDefaults.MyLog("NewOnDiceRolled " + e.data.ToString());
-		if (!((string)node["room"] != rootObject.table.room))
+		if ((string)node["room"] == rootObject.table.room)
 		{
 			int position = int.Parse((string)node["position"]);
 			int value = int.Parse((string)node["dice_value"]);
@@ -2178,7 +2171,7 @@ public class OnLineGameManager : MonoBehaviour
 	private void Onmake_move(SocketIOEvent e)
 	{
 		GameDefaults.MyLog("Onmake_move " + e.data.ToString());
-		if (!(ExtensionMethods.JsonToString(e.data.GetField("room").ToString()) != rootObject.table.room))
+		if (ExtensionMethods.JsonToString(e.data.GetField("room").ToString()) == rootObject.table.room)
 		{
 			LogInfo.text = LogInfo.text + "\nOnmake_move " + e.data.ToString();
 			int position = int.Parse(e.data.GetField("position").ToString());
@@ -2210,7 +2203,7 @@ public class OnLineGameManager : MonoBehaviour
 		Debug.Log("New On Make Move DiceArrayCount : " + DiceArray.Count);
 		JSONNode node = JSON.Parse(e.data.ToString());
 		GameDefaults.MyLog("NewOnMakeMove " + e.data.ToString());
-		if (!((string)node["room"] != rootObject.table.room))
+		if ((string)node["room"] == rootObject.table.room)
 		{
 			ReplaceDiceArray(node["dices_rolled"]);
 			Debug.Log("New On Make Move DiceArrayCount : " + DiceArray.Count);
@@ -2255,7 +2248,7 @@ public class OnLineGameManager : MonoBehaviour
 
 	private void Onmove_made(SocketIOEvent e)
 	{
-		if (!(ExtensionMethods.JsonToString(e.data.GetField("room").ToString()) != rootObject.table.room))
+		if (ExtensionMethods.JsonToString(e.data.GetField("room").ToString()) == rootObject.table.room)
 		{
 			LogInfo.text = LogInfo.text + "\nmove_made " + e.data.ToString();
 			int playerIndex = int.Parse(e.data.GetField("player_index").ToString());
@@ -2291,7 +2284,7 @@ public class OnLineGameManager : MonoBehaviour
 	{
 		JSONNode node = JSON.Parse(e.data.ToString());
 		GameDefaults.MyLog("move_made " + e.data.ToString());
-		if (!((string)node["room"] != rootObject.table.room))
+		if ((string)node["room"] == rootObject.table.room)
 		{
 			LogInfo.text = LogInfo.text + "\nmove_made " + e.data.ToString();
 			int playerIndex = int.Parse((string)node["player_index"]);
@@ -2397,7 +2390,7 @@ public class OnLineGameManager : MonoBehaviour
 
 	private void Ontoken_killed(SocketIOEvent e)
 	{
-		if (!(ExtensionMethods.JsonToString(e.data.GetField("room").ToString()) != rootObject.table.room))
+		if (ExtensionMethods.JsonToString(e.data.GetField("room").ToString()) == rootObject.table.room)
 		{
 			GameDefaults.MyLog("token_killed  ...... " + e.data.ToString());
 			kills = JsonUtility.FromJson<OnlinePlayClasses.KillElements>(e.data.ToString());
@@ -2409,7 +2402,7 @@ public class OnLineGameManager : MonoBehaviour
 	private void Oncomplete_turn(SocketIOEvent e)
 	{
 		GameDefaults.MyLog("Oncomplete_turn " + e.data.ToString());
-		if (!(ExtensionMethods.JsonToString(e.data.GetField("room").ToString()) != rootObject.table.room))
+		if (ExtensionMethods.JsonToString(e.data.GetField("room").ToString()) == rootObject.table.room)
 		{
 			int playerPosition = int.Parse(e.data.GetField("player_position").ToString());
 			int rank = int.Parse(e.data.GetField("rank").ToString());
@@ -2438,7 +2431,7 @@ public class OnLineGameManager : MonoBehaviour
 	{
 		SoundManager.Instance.TimerSoundoff();
 		GameDefaults.MyLog("Onend_game " + e.data.ToString());
-		if (!(ExtensionMethods.JsonToString(e.data.GetField("room").ToString()) != rootObject.table.room))
+		if (ExtensionMethods.JsonToString(e.data.GetField("room").ToString()) == rootObject.table.room)
 		{
 			gameRanks = JsonUtility.FromJson<OnlinePlayClasses.GameRanks>(e.data.ToString());
 			if (coroutine != null)
@@ -2456,19 +2449,19 @@ public class OnLineGameManager : MonoBehaviour
 	private void Onreceived_emoji(SocketIOEvent e)
 	{
 		GameDefaults.MyLog("Onreceived_emoji " + e.data.ToString());
-		if (!(ExtensionMethods.JsonToString(e.data.GetField("room").ToString()) != rootObject.table.room))
+		if (ExtensionMethods.JsonToString(e.data.GetField("room").ToString()) == rootObject.table.room)
 		{
 			// Here the position and emoji index arrive quoted, so they are unquoted before
 			// parsing.
 			int position = int.Parse(ExtensionMethods.JsonToString(e.data.GetField("position").ToString()));
 			int index = int.Parse(ExtensionMethods.JsonToString(e.data.GetField("emoji_index").ToString()));
 			GameDefaults.MyLog("position " + position + "emojiid " + index);
-			GameObject gameObject = UnityEngine.Object.Instantiate(EmojiPrefab);
-			gameObject.GetComponent<EmojiAnimation>().sprites = Emojis[index].sprites;
-			gameObject.transform.SetParent(EmojiParent);
-			gameObject.transform.position = Game[position].EmojiPos.position;
-			gameObject.transform.localScale = Vector3.one;
-			gameObject.SetActive(value: true);
+			GameObject emoji = Instantiate(EmojiPrefab);
+			emoji.GetComponent<EmojiAnimation>().sprites = Emojis[index].sprites;
+			emoji.transform.SetParent(EmojiParent);
+			emoji.transform.position = Game[position].EmojiPos.position;
+			emoji.transform.localScale = Vector3.one;
+			emoji.SetActive(value: true);
 		}
 	}
 
@@ -2476,7 +2469,7 @@ public class OnLineGameManager : MonoBehaviour
 	{
 		DisableDiceSelectionButton();
 		GameDefaults.MyLog("Onlife_deduct" + e.data.ToString());
-		if (!(ExtensionMethods.JsonToString(e.data.GetField("room").ToString()) != rootObject.table.room))
+		if (ExtensionMethods.JsonToString(e.data.GetField("room").ToString()) == rootObject.table.room)
 		{
 			int position = int.Parse(e.data.GetField("position").ToString());
 			// Only the local copy of the life count is lowered. The dice and the history of that
@@ -2637,15 +2630,15 @@ public class OnLineGameManager : MonoBehaviour
 					}
 				}
 				GameDefaults.MyLog("PredefineMove " + PredefineMove + " Canmove " + CanMoveCounter.Count);
-				int ActivePlayer = 0;
+				int EmptyCounter = 0;
 				for (int j = 0; j < 4; j++)
 				{
 					if (Game[LOCALPLAYERID].Player[j].Index == -1)
 					{
-						ActivePlayer++;
+						EmptyCounter++;
 					}
 				}
-				if (CanMoveCounter.Count == 4 && ActivePlayer == 4 && (GetSixOrOne() == 1 || GetSixOrOne() == 6))
+				if (CanMoveCounter.Count == 4 && EmptyCounter == 4 && (GetSixOrOne() == 1 || GetSixOrOne() == 6))
 				{
 					ObscuredInt values = GetSixOrOne();
 					if (!CloseForMe(values))
@@ -2679,23 +2672,22 @@ public class OnLineGameManager : MonoBehaviour
 				}
 			}
 		}
-		int ActivePlayer2 = 0;
+		int EmptyCounter2 = 0;
 		for (int m = 0; m < 4; m++)
 		{
 			if (Game[LOCALPLAYERID].Player[m].Index == -1)
 			{
-				ActivePlayer2++;
+				EmptyCounter2++;
 			}
 		}
 		// One token can qualify for several dice, so duplicates are removed before counting.
-		List<int> list = CanMoveCounter2.Distinct().ToList();
-		CanMoveCounter2 = list;
+		CanMoveCounter2 = CanMoveCounter2.Distinct().ToList();
 		GameDefaults.MyLog("CanMoveCounter: " + CanMoveCounter2.Count);
 		if (CanMoveCounter2.Count <= 0)
 		{
 			yield break;
 		}
-		if (CanMoveCounter2.Count == 4 && ActivePlayer2 == 4 && (GetSixOrOne() == 1 || GetSixOrOne() == 6))
+		if (CanMoveCounter2.Count == 4 && EmptyCounter2 == 4 && (GetSixOrOne() == 1 || GetSixOrOne() == 6))
 		{
 			int values = GetSixOrOne();
 			if (!CloseForMe(values))
@@ -2891,12 +2883,12 @@ public class OnLineGameManager : MonoBehaviour
 			GameDefaults.MyLog("send_emoji " + obj.ToString());
 		});
 		EmojiUI.SetActive(value: false);
-		GameObject gameObject = UnityEngine.Object.Instantiate(EmojiPrefab);
-		gameObject.GetComponent<EmojiAnimation>().sprites = Emojis[index].sprites;
-		gameObject.transform.SetParent(EmojiParent);
-		gameObject.transform.position = Game[LOCALPLAYERID].EmojiPos.position;
-		gameObject.transform.localScale = Vector3.one;
-		gameObject.SetActive(value: true);
+		GameObject emoji = Instantiate(EmojiPrefab);
+		emoji.GetComponent<EmojiAnimation>().sprites = Emojis[index].sprites;
+		emoji.transform.SetParent(EmojiParent);
+		emoji.transform.position = Game[LOCALPLAYERID].EmojiPos.position;
+		emoji.transform.localScale = Vector3.one;
+		emoji.SetActive(value: true);
 	}
 
 	private void OnApplicationFocus(bool hasFocus)

@@ -1470,21 +1470,21 @@ public class TwoTokenGame : MonoBehaviour
     /// <returns></returns>
     public int RemoveIndex(GridElement Path, int expact_player)
     {
-        // different counts tokens per seat on this cell, leaving out expact_player. A seat with
+        // Counts the tokens of each seat on this cell, leaving out expact_player. A seat with
         // exactly one token there is the one picked. If several seats qualify, the highest index
         // wins.
-        int[] different = new int[4];
+        int[] tokensPerSeat = new int[4];
         for (int i = 0; i < Path.Players.Count; i++)
         {
             if (Path.Players[i].PlayerID != expact_player)
             {
-                different[Path.Players[i].PlayerID]++;
+                tokensPerSeat[Path.Players[i].PlayerID]++;
             }
         }
         int id = -1;
-        for (int i = 0; i < different.Length; i++)
+        for (int i = 0; i < tokensPerSeat.Length; i++)
         {
-            if (different[i] == 1)
+            if (tokensPerSeat[i] == 1)
             {
                 id = i;
             }
@@ -1892,18 +1892,18 @@ public class TwoTokenGame : MonoBehaviour
         {
             return false;
         }
-        int[] different = new int[4];
+        int[] tokensPerSeat = new int[4];
         for (int i = 0; i < Way.Players.Count; i++)
         {
             if (Way.Players[i].PlayerID != playerid)
             {
-                different[Way.Players[i].PlayerID]++;
+                tokensPerSeat[Way.Players[i].PlayerID]++;
             }
         }
 
-        for (int i = 0; i < different.Length; i++)
+        for (int i = 0; i < tokensPerSeat.Length; i++)
         {
-            if (different[i] == 1)
+            if (tokensPerSeat[i] == 1)
             {
                 GameDefaults.MyLog("Found " + i);
                 return true;
@@ -2870,9 +2870,7 @@ public class TwoTokenGame : MonoBehaviour
             }
             // A token that can use several dice was added once per die. Distinct keeps one entry
             // per token.
-            List<int> unique = new List<int>();
-            unique = Enumerable.ToList(Enumerable.Distinct(CanMoveCounter));
-            CanMoveCounter = unique;
+            CanMoveCounter = CanMoveCounter.Distinct().ToList();
             GameDefaults.MyLog("CanMoveCounter: " + CanMoveCounter.Count);
             if (CanMoveCounter.Count > 0)
             {
