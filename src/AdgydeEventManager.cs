@@ -39,9 +39,9 @@ public class AdgydeEventManager : MonoBehaviour
         // Keeps the static instance alive across scene loads.
         DontDestroyOnLoad(this.gameObject);
     }
-    IEnumerator StartFCMService(float waitMin)
+    IEnumerator StartFCMService(float waitSeconds)
     {
-        yield return new WaitForSeconds(waitMin);
+        yield return new WaitForSeconds(waitSeconds);
 
         Sample_Init_Firebase();
     }

@@ -30,7 +30,7 @@ public class FramesAnimation : MonoBehaviour {
 
 	[HideInInspector]public AnimationState currentAnimationState = AnimationState.NONE ; // state of the animation
 
-	private float idealFrameRate = 1.0f / 24;
+	private float idealFrameTime = 1.0f / 24;
 	private float delayBetweenAnimation = 0; // delay between frame
 	public float AnimationSpeed=5;
 
@@ -110,7 +110,7 @@ public class FramesAnimation : MonoBehaviour {
 
 
 			// used to calculate delay between frame or texture animation
-			delayBetweenAnimation = idealFrameRate * textureArray.Length / AnimationSpeed;
+			delayBetweenAnimation = idealFrameTime * textureArray.Length / AnimationSpeed;
 
 			currentAnimationState = AnimationState.PLAYING;
 

@@ -27,7 +27,7 @@ public class FramesAnimationX : MonoBehaviour
     public bool DoAutoStart;
     //Mention the playing animation "is a loop or not "
     public bool doLoopAnimation = true;
-    float idealFrameRate = 0.04166666666666666666666666666667f;//for 24 fps
+    float idealFrameTime = 0.04166666666666666666666666666667f;//for 24 fps
 
     //Current state of animation
     [HideInInspector]
@@ -105,10 +105,10 @@ public class FramesAnimationX : MonoBehaviour
         {
             RevertToInitialState();//To initiate with the start texture
 
-            // Each frame waits idealFrameRate times the frame count divided by AnimationSpeed: 24
+            // Each frame waits idealFrameTime times the frame count divided by AnimationSpeed: 24
             // textures at speed 5 give 0.0417*24/5 = 0.2 s per frame, so adding textures slows
             // every frame.
-            delayBetweenAnimation = (idealFrameRate * textureArray.Length)/ AnimationSpeed;
+            delayBetweenAnimation = (idealFrameTime * textureArray.Length)/ AnimationSpeed;
             
             currentAnimationState = AnimationState.PLAYING;
             Invoke("AnimationProcess", delayBetweenAnimation);//Start the frame animation

@@ -133,14 +133,14 @@ public class Player : MonoBehaviour
         currentPosition=targetPosition;
         rectTransform.localPosition =targetPosition;
     }
-    IEnumerator ActivateAnimation(Vector3 currentscale)
+    IEnumerator ActivateAnimation(Vector3 baseScale)
     {
         // The pulse swings between the base scale and 0.2 larger on each axis, timed from
         // Time.time so all pulsing tokens stay in step.
-        Vector3 targetScale = new Vector3(currentscale.x+0.2f, currentscale.y+0.2f,currentscale.z+0.2f);
+        Vector3 targetScale = new Vector3(baseScale.x+0.2f, baseScale.y+0.2f,baseScale.z+0.2f);
         while (true)
         {
-            rectTransform.localScale = Vector3.Lerp(currentscale,targetScale, Mathf.PingPong( Time.time * animationSpeed, 1));
+            rectTransform.localScale = Vector3.Lerp(baseScale,targetScale, Mathf.PingPong( Time.time * animationSpeed, 1));
 
             yield return null;
         }

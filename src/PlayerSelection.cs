@@ -120,13 +120,13 @@ public class PlayerSelection : MonoBehaviour
         // index i means the same seat in both.
         for (int i = 0; i < LOCALPLAYERID; i++)
         { 
-            var ColorUi = GameManager.Instance.Game[GameManager.Instance.Game.Count - 1];
+            var lastGame = GameManager.Instance.Game[GameManager.Instance.Game.Count - 1];
             GameManager.Instance.Game.RemoveAt(GameManager.Instance.Game.Count - 1);
-            GameManager.Instance.Game.Insert(0, ColorUi);
+            GameManager.Instance.Game.Insert(0, lastGame);
 
-            var PlayerUI = UIPlayer[UIPlayer.Count - 1];
+            var lastUI = UIPlayer[UIPlayer.Count - 1];
             UIPlayer.RemoveAt(UIPlayer.Count - 1);
-            UIPlayer.Insert(0, PlayerUI);
+            UIPlayer.Insert(0, lastUI);
         }
         
         for (int i = 0; i < 4; i++)
@@ -144,11 +144,10 @@ public class PlayerSelection : MonoBehaviour
             UIPlayer[i].Timertext.text = i.ToString();
             GameManager.Instance.Game[i].Dice.onClick.RemoveAllListeners();
             // A copy is captured so each button passes its own seat; dice ids run from 1, not 0.
-            int k = i;
-            k = k + 1;
+            int diceNumber = i + 1;
             GameManager.Instance.Game[i].Dice.onClick.AddListener(() =>
             {
-                GameManager.Instance.DiceThrow(k);
+                GameManager.Instance.DiceThrow(diceNumber);
                     
             });
         }

@@ -43,12 +43,12 @@ public class PlayerUI : MonoBehaviour
         Timertext.enabled = false;
     }
     /// <summary>
-    /// Sets the first id hearts on and the rest off out of three; id must stay in 0 to 3.
+    /// Sets the first lives hearts on and the rest off out of three; lives must stay in 0 to 3.
     /// </summary>
-    public  void SetLife(int id)
+    public  void SetLife(int lives)
     {
         int i = 0;
-        for (i = 0;i<id;i++)
+        for (i = 0;i<lives;i++)
         {
             Health[i].sprite = HealthOn;
         }

@@ -47,8 +47,7 @@ public class SetChild : MonoBehaviour
     /// </summary>
     public void SetGridChild(GridElement grid)
     {
-        int count = 0;
-        count = grid.transform.childCount;
+        int count = grid.transform.childCount;
 
         if (count == 1)
         {
@@ -106,49 +105,49 @@ public class SetChild : MonoBehaviour
         else
         {
 
-            float n = 21;
-            float m = 21;
-            float p = -21;
-            float x = -21;
+            float nextY0 = 21;
+            float nextY1 = 21;
+            float nextY2 = -21;
+            float nextY3 = -21;
 
             // Walks children in reverse so the last added token gets the first height in its
             // column.
             for (int i = count - 1; i >= 0; i--)
             {
-                var getId = grid.transform.GetChild(i).GetComponent<Player>().PlayerID;
-                if (getId == 0)
+                var playerId = grid.transform.GetChild(i).GetComponent<Player>().PlayerID;
+                if (playerId == 0)
                 {
                     var pos = FourPlayer[0].localPosition;
-                    pos.y = n;
-                    n += 5;
+                    pos.y = nextY0;
+                    nextY0 += 5;
                     var player = grid.transform.GetChild(i).GetComponent<Player>();
                     player.SetLocalPosition(pos);
                     player.SetScale(FourPlayer[0].localScale);
                 }
-                else if (getId == 1)
+                else if (playerId == 1)
                 {
                     
                     var pos = FourPlayer[1].localPosition;
-                    pos.y = m;
-                    m += 5;
+                    pos.y = nextY1;
+                    nextY1 += 5;
                     var player = grid.transform.GetChild(i).GetComponent<Player>();
                     player.SetLocalPosition(pos);
                     player.SetScale(FourPlayer[1].localScale);
                 }
-                else if (getId == 2)
+                else if (playerId == 2)
                 {
                     var pos = FourPlayer[2].localPosition;
-                    pos.y = p;
-                    p += 5;
+                    pos.y = nextY2;
+                    nextY2 += 5;
                     var player = grid.transform.GetChild(i).GetComponent<Player>();
                     player.SetLocalPosition(pos);
                     player.SetScale(FourPlayer[2].localScale);
                 }
-                else if (getId == 3)
+                else if (playerId == 3)
                 {
                     var pos = FourPlayer[3].localPosition;
-                    pos.y = x;
-                    x += 5;
+                    pos.y = nextY3;
+                    nextY3 += 5;
                     var player = grid.transform.GetChild(i).GetComponent<Player>();
                     player.SetLocalPosition(pos);
                     player.SetScale(FourPlayer[3].localScale);

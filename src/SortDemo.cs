@@ -11,9 +11,7 @@ public class SortDemo : MonoBehaviour
     public List<Transform> transforms;
     void Start()
     {
-        List<Transform> willRenerList =
-   transforms.OrderBy(go => int.Parse(go.name)).ToList();
-        transforms = willRenerList;
+        transforms = transforms.OrderBy(go => int.Parse(go.name)).ToList();
     }
 
     void Update()

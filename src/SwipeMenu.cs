@@ -15,7 +15,7 @@ public class SwipeMenu : MonoBehaviour
     public Sprite spriteEnable;
     public Sprite spriteDisable;
 
-    private int currentIndex1 = 0;
+    private int currentIndex = 0;
 
     public List<Transform> Cards;
     public Transform PosLeft;
@@ -42,10 +42,10 @@ public class SwipeMenu : MonoBehaviour
     {
         // No bounds check; CheckButton disables Next on the last card, so the button state guards
         // the index.
-        Cards[currentIndex1].DOMove(PosLeft.position, 0.5f);
-        currentIndex1++;
-            Cards[currentIndex1].position = PosRight.position;
-        Cards[currentIndex1].DOMove(PosCenter.position, 0.5f);
+        Cards[currentIndex].DOMove(PosLeft.position, 0.5f);
+        currentIndex++;
+            Cards[currentIndex].position = PosRight.position;
+        Cards[currentIndex].DOMove(PosCenter.position, 0.5f);
        
         CheckButton();
         
@@ -54,11 +54,11 @@ public class SwipeMenu : MonoBehaviour
 
     public void Action_Prv()
     {
-            Cards[currentIndex1].DOMove(PosRight.position, 0.5f);
-        currentIndex1--;
+            Cards[currentIndex].DOMove(PosRight.position, 0.5f);
+        currentIndex--;
         // The incoming card is placed off to the left first so it slides in from that side.
-        Cards[currentIndex1].position = PosLeft.position;
-            Cards[currentIndex1].DOMove(PosCenter.position, 0.5f);
+        Cards[currentIndex].position = PosLeft.position;
+            Cards[currentIndex].DOMove(PosCenter.position, 0.5f);
             CheckButton();
       
       SoundManager.Instance.PlayTapSound();
@@ -68,7 +68,7 @@ public class SwipeMenu : MonoBehaviour
 
     public void CheckButton()
     {
-        if (currentIndex1 == 0)
+        if (currentIndex == 0)
         {
             PrvButton.interactable = false;
             PrvButton.image.sprite = spriteDisable;
@@ -80,7 +80,7 @@ public class SwipeMenu : MonoBehaviour
         }
 
         // With a single card both buttons end up disabled.
-        if (currentIndex1 == Cards.Count - 1)
+        if (currentIndex == Cards.Count - 1)
         {
             NextButton.image.sprite = spriteDisable;
             NextButton.interactable = false;
@@ -94,7 +94,7 @@ public class SwipeMenu : MonoBehaviour
         // Dots must line up with Cards by index; extra cards leave no dot lit.
         for (int i = 0; i < Dots.Count; i++)
         {
-            if (currentIndex1 == i)
+            if (currentIndex == i)
                 Dots[i].sprite = SpriteActiveDots;
             else
                 Dots[i].sprite = SpriteDeactiveDots;

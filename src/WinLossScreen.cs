@@ -49,14 +49,15 @@ public class WinLossScreen : MonoBehaviour
     }
 
     /// <summary>
-    /// id is a place from 1 and picks WinSprite[id - 1]. An id below 1 or above the sprite count
-    /// throws, and an id above 3 leaves the rank text unchanged with no particles. This method does
-    /// not activate WinUI. The totals come from PlayerPrefs and read 0 when the keys are missing.
+    /// place counts from 1 and picks WinSprite[place - 1]. A place below 1 or above the sprite
+    /// count throws, and a place above 3 leaves the rank text unchanged with no particles. This
+    /// method does not activate WinUI. The totals come from PlayerPrefs and read 0 when the keys
+    /// are missing.
     /// </summary>
-    public void ShowWinner(int id, int amount, string roomid)
+    public void ShowWinner(int place, int amount, string roomid)
     {
-        WinCoin.sprite = WinSprite[id - 1];
-        switch (id)
+        WinCoin.sprite = WinSprite[place - 1];
+        switch (place)
         {
             case 1:
                 txtwinuserrank.text = "1st Winner";
