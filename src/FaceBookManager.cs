@@ -225,7 +225,7 @@ public class FaceBookManager : MonoBehaviour
     {
         if (!string.IsNullOrEmpty(result.Url))
         {
-            AppLinkURL = result.Url ?? "";
+            AppLinkURL = result.Url;
             Debug.Log(AppLinkURL);
         }
         else
@@ -349,7 +349,7 @@ public class FaceBookManager : MonoBehaviour
             return;
         }
 
-        var dict = Json.Deserialize(result.RawResult.ToString()) as Dictionary<string, object>;
+        var dict = Json.Deserialize(result.RawResult) as Dictionary<string, object>;
 
         ScoreList = (List<object>) dict["data"];
         Debug.Log(ScoreList.Count.ToString() + " Total");
@@ -383,7 +383,7 @@ public class FaceBookManager : MonoBehaviour
             try
             {
 
-                Sprite UserPic = Sprite.Create(result.Texture, new Rect(0, 0, 128, 128), new Vector2());
+                Sprite friendPic = Sprite.Create(result.Texture, new Rect(0, 0, 128, 128), new Vector2());
                 Debug.Log(result.ToString());
             }
             catch (Exception)

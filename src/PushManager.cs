@@ -55,7 +55,7 @@ public class PushManager : MonoBehaviour
         OneSignal.inFocusDisplayType = OneSignal.OSInFocusDisplayOption.Notification;
         // Permission changes are only logged, by OneSignal_permissionObserver.
         OneSignal.permissionObserver += OneSignal_permissionObserver; //Listen for permission changes
-        OneSignal.subscriptionObserver += new OneSignal.SubscriptionObservable(OneSignal_subscriptionObserver); //Listen for subscription changes
+        OneSignal.subscriptionObserver += OneSignal_subscriptionObserver; //Listen for subscription changes
         OneSignal.SendTag("data", "data");
 
         OSPermissionSubscriptionState state = OneSignal.GetPermissionSubscriptionState();
@@ -130,7 +130,7 @@ public class PushManager : MonoBehaviour
                     }
                     if (actionID == "deny")
                     {
-                        ToastMessage.Instance.showToastOnUiThread(additionalData["room"].ToString()); ;
+                        ToastMessage.Instance.showToastOnUiThread(additionalData["room"].ToString());
                     }
                 }
             }
