@@ -503,7 +503,7 @@ public class OnLineGameManager : MonoBehaviour
 					JSONNode node = JSON.Parse(obj[0].ToString());
 					ReplaceDiceArray(node["dices_rolled"]);
 					// The last rolled value becomes DiceValue, or 0 when nothing has been rolled.
-					DiceValue = ((DiceArray.Count > 0) ? DiceArray[DiceArray.Count - 1] : 0);
+					DiceValue = DiceArray.Count > 0 ? DiceArray[DiceArray.Count - 1] : 0;
 					ShowTurn(CurrentTurn);
 					if (node["current_turn_type"] == "roll")
 					{
@@ -599,7 +599,7 @@ public class OnLineGameManager : MonoBehaviour
 				{
 					JSONNode node = JSON.Parse(obj[0].ToString());
 					ReplaceDiceArray(node["dices_rolled"]);
-					DiceValue = ((DiceArray.Count > 0) ? DiceArray[DiceArray.Count - 1] : 0);
+					DiceValue = DiceArray.Count > 0 ? DiceArray[DiceArray.Count - 1] : 0;
 					DeactivateOtherPlayerDice(CurrentTurn);
 					if (node["current_turn_type"] == "roll")
 					{
@@ -2533,8 +2533,7 @@ public class OnLineGameManager : MonoBehaviour
 				P.transform.localScale = new Vector3(0.75f, 0.75f, 0.75f);
 				for (int i = P.Index; i >= 0; i--)
 				{
-					Vector3 position = Game[P.PlayerID].Way[i].transform.position;
-					P.transform.position = position;
+					P.transform.position = Game[P.PlayerID].Way[i].transform.position;
 					yield return new WaitForSeconds(0.03f);
 				}
 				yield return new WaitForSeconds(0.1f);

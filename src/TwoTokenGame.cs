@@ -135,13 +135,12 @@ public class TwoTokenGame : MonoBehaviour
     #region Unity Function
     private void Awake()
     {
-        socket = FindObjectOfType<SocketIO.SocketIOComponent>();
+        socket = FindObjectOfType<SocketIOComponent>();
 
         pingRoutine = StartCoroutine(PingRoutine());
         internetRoutine = StartCoroutine(CheckInternetRoutine());
 
-        Vector3 temp = Camera.main.ScreenToWorldPoint(Vector2.zero);
-        minScreenX = temp.x;
+        minScreenX = Camera.main.ScreenToWorldPoint(Vector2.zero).x;
         maxScreenX = Mathf.Abs(minScreenX);
         for (int i = 0; i < Game.Count; i++)
         {
@@ -321,7 +320,7 @@ public class TwoTokenGame : MonoBehaviour
                 LOCALPLAYERID = rootObject.position;
                 CurrentTurn = rootObject.table.current_turn;
                 TitleScreen.NoOfPlayer = rootObject.table.no_of_players;
-                TitleScreen.LocalColor = (int)GameDefaults.LASTCOLOR;
+                TitleScreen.LocalColor = GameDefaults.LASTCOLOR;
                 SetColors();
                 SetMySeat();
                 SetPlayerUI();
@@ -452,7 +451,7 @@ public class TwoTokenGame : MonoBehaviour
                     ReplaceDiceArray(node["dices_rolled"]);
                     // DiceValue falls back to 0 when no dice were rolled. It takes the last rolled
                     // value before any trimming.
-                    DiceValue = (int)((DiceArray.Count > 0) ? DiceArray[DiceArray.Count - 1] : 0);
+                    DiceValue = DiceArray.Count > 0 ? DiceArray[DiceArray.Count - 1] : 0;
                     //~Dice Setting
 
 
@@ -553,7 +552,7 @@ public class TwoTokenGame : MonoBehaviour
                 LOCALPLAYERID = rootObject.position;
                 CurrentTurn = rootObject.table.current_turn;
                 TitleScreen.NoOfPlayer = rootObject.table.no_of_players;
-                TitleScreen.LocalColor = (int)GameDefaults.LASTCOLOR;
+                TitleScreen.LocalColor = GameDefaults.LASTCOLOR;
                 SetColors();
                 SetMySeat();
                 SetPlayerUI();
@@ -576,7 +575,7 @@ public class TwoTokenGame : MonoBehaviour
 
                     // Dice Setting
                     ReplaceDiceArray(node["dices_rolled"]);
-                    DiceValue = (int)((DiceArray.Count > 0) ? DiceArray[DiceArray.Count - 1] : 0);
+                    DiceValue = DiceArray.Count > 0 ? DiceArray[DiceArray.Count - 1] : 0;
                     //~Dice Setting
                     DeactivateOtherPlayerDice(CurrentTurn);
 
@@ -1118,12 +1117,12 @@ public class TwoTokenGame : MonoBehaviour
                     dbuttons[i].interactable = false;
                 }
                 dbuttons[i].onClick.RemoveAllListeners();
-                int Dvalues = DiceArray[i];
+                int buttonValue = DiceArray[i];
 
-                dbuttons[i].GetComponentInChildren<Text>().text = Dvalues.ToString();
+                dbuttons[i].GetComponentInChildren<Text>().text = buttonValue.ToString();
                 dbuttons[i].onClick.AddListener(() =>
                 {
-                    Action_DButton_Move(Dvalues);
+                    Action_DButton_Move(buttonValue);
                 });
             }
 
@@ -1180,10 +1179,10 @@ public class TwoTokenGame : MonoBehaviour
 
     private int PickOneRandomNum()
     {
-        int randomNumber = Random.Range(0, RandomNum.Count);
+        int randomIndex = Random.Range(0, RandomNum.Count);
         // Each draw removes the picked number, so the list shrinks by one and must not be empty.
-        int num = RandomNum[randomNumber];
-        RandomNum.RemoveAt(randomNumber);
+        int num = RandomNum[randomIndex];
+        RandomNum.RemoveAt(randomIndex);
         return num;
     }
 
@@ -1700,11 +1699,11 @@ public class TwoTokenGame : MonoBehaviour
 
             Game[i].Dice.onClick.RemoveAllListeners();
 
-            int ide = i + 1;
+            int diceNumber = i + 1;
 
-            // ide is copied inside the loop so each listener keeps its own seat number. DiceThrow
-            // subtracts one again, so button i throws for Game[i].
-            Game[i].Dice.onClick.AddListener(() => { DiceThrow(ide); });
+            // diceNumber is copied inside the loop so each listener keeps its own seat number.
+            // DiceThrow subtracts one again, so button i throws for Game[i].
+            Game[i].Dice.onClick.AddListener(() => { DiceThrow(diceNumber); });
         }
 
 
@@ -1763,23 +1762,23 @@ public class TwoTokenGame : MonoBehaviour
             {
                 for (int j = 0; j < rootObject.table.users[i].tokens.Count; j++)
                 {
-                    int Tokenindex = rootObject.table.users[i].tokens[j];
+                    int tile = rootObject.table.users[i].tokens[j];
                     // Server token values: -1 means still at start, 56 means finished, and
                     // anything between is a cell on the way. Finished tokens are parented like
                     // others but also get IsFinished.
-                    if (Tokenindex != -1 && Tokenindex != 56)
+                    if (tile != -1 && tile != 56)
                     {
                         Game[i].Player[j].IsActive = true;
-                        Game[i].Player[j].Index = Tokenindex;
-                        Game[i].Player[j].transform.SetParent(Game[i].Way[Tokenindex].transform);
-                        SetChild.Instance.SetGridChild(Game[i].Way[Tokenindex]);
+                        Game[i].Player[j].Index = tile;
+                        Game[i].Player[j].transform.SetParent(Game[i].Way[tile].transform);
+                        SetChild.Instance.SetGridChild(Game[i].Way[tile]);
                     }
-                    else if (Tokenindex == 56)
+                    else if (tile == 56)
                     {
                         Game[i].Player[j].IsActive = true;
-                        Game[i].Player[j].Index = Tokenindex;
-                        Game[i].Player[j].transform.SetParent(Game[i].Way[Tokenindex].transform);
-                        SetChild.Instance.SetGridChild(Game[i].Way[Tokenindex]);
+                        Game[i].Player[j].Index = tile;
+                        Game[i].Player[j].transform.SetParent(Game[i].Way[tile].transform);
+                        SetChild.Instance.SetGridChild(Game[i].Way[tile]);
                         Game[i].Player[j].IsFinished = true;
                     }
                 }
@@ -1798,32 +1797,32 @@ public class TwoTokenGame : MonoBehaviour
             {
                 for (int j = 0; j < rootObject.table.users[i].tokens.Count; j++)
                 {
-                    int Tokenindex = rootObject.table.users[i].tokens[j];
+                    int tile = rootObject.table.users[i].tokens[j];
                     // A token leaves the cell list it stood on, and joins the list of the cell it
                     // is put on, so cell lookups see the rejoined board.
                     if (Game[i].Player[j].Index >= 0)
                     {
                         Game[i].Way[Game[i].Player[j].Index].Players.Remove(Game[i].Player[j]);
                     }
-                    if (Tokenindex != -1 && Tokenindex != 56)
+                    if (tile != -1 && tile != 56)
                     {
                         Game[i].Player[j].IsActive = true;
-                        Game[i].Player[j].Index = Tokenindex;
-                        Game[i].Way[Tokenindex].Players.Add(Game[i].Player[j]);
-                        Game[i].Player[j].transform.SetParent(Game[i].Way[Tokenindex].transform);
-                        SetChild.Instance.SetGridChild(Game[i].Way[Tokenindex]);
+                        Game[i].Player[j].Index = tile;
+                        Game[i].Way[tile].Players.Add(Game[i].Player[j]);
+                        Game[i].Player[j].transform.SetParent(Game[i].Way[tile].transform);
+                        SetChild.Instance.SetGridChild(Game[i].Way[tile]);
                         // Put On Current Path
                     }
-                    else if (Tokenindex == 56)
+                    else if (tile == 56)
                     {
                         Game[i].Player[j].IsActive = true;
-                        Game[i].Player[j].Index = Tokenindex;
-                        Game[i].Way[Tokenindex].Players.Add(Game[i].Player[j]);
-                        Game[i].Player[j].transform.SetParent(Game[i].Way[Tokenindex].transform);
-                        SetChild.Instance.SetGridChild(Game[i].Way[Tokenindex]);
+                        Game[i].Player[j].Index = tile;
+                        Game[i].Way[tile].Players.Add(Game[i].Player[j]);
+                        Game[i].Player[j].transform.SetParent(Game[i].Way[tile].transform);
+                        SetChild.Instance.SetGridChild(Game[i].Way[tile]);
                         Game[i].Player[j].IsFinished = true;
                     }
-                    else if (Tokenindex == -1)
+                    else if (tile == -1)
                     {
                         Game[i].Player[j].transform.SetParent(TopUI);
                         Game[i].Player[j].SetMeAsStart();
@@ -1950,7 +1949,7 @@ public class TwoTokenGame : MonoBehaviour
     {
         Action_Exit_Yes();
         SoundManager.Instance.PlayTapSound();
-        UnityEngine.SceneManagement.SceneManager.LoadScene(1);
+        SceneManager.LoadScene(1);
     }
     #endregion
 
@@ -2086,9 +2085,9 @@ public class TwoTokenGame : MonoBehaviour
     void OnstartGame(SocketIOEvent e)
     {
         GameDefaults.MyLog("OnstartGame " + e.data.ToString());
-        string s1 = ExtensionMethods.JsonToString(e.data.GetField("room").ToString());
-        GameDefaults.MyLog(s1);
-        if (s1 != rootObject.table.room)
+        string room = ExtensionMethods.JsonToString(e.data.GetField("room").ToString());
+        GameDefaults.MyLog(room);
+        if (room != rootObject.table.room)
         {
             return;
         }
@@ -2142,17 +2141,17 @@ public class TwoTokenGame : MonoBehaviour
         tokensData.Clear();
         foreach (JSONNode item in node["tokens"].AsArray)
         {
-            TokenData x = new TokenData();
-            x.userId = (string)(item["user_id"]);
+            TokenData tokenData = new TokenData();
+            tokenData.userId = (string)item["user_id"];
             int j = 0;
-            foreach (JSONNode x1 in item["tokens"].AsArray)
+            foreach (JSONNode tileNode in item["tokens"].AsArray)
             {
                 // Two_tokenTiles is filled by position, so a tokens array longer than that field
                 // throws.
-                x.Two_tokenTiles[j] = int.Parse(x1.ToString());
+                tokenData.Two_tokenTiles[j] = int.Parse(tileNode.ToString());
                 j++;
             }
-            tokensData.Add(x);
+            tokensData.Add(tokenData);
         }
 
 
@@ -2168,26 +2167,26 @@ public class TwoTokenGame : MonoBehaviour
             if (rootObject.table.users[i].is_active && !rootObject.table.users[i].is_left)
             {
                 // The seat's tiles are found by its user id, whatever the order of tokensData.
-                TokenData temp = tokensData.Find(x => (x.userId.Equals(rootObject.table.users[i].id)));
-                for (int j = 0; j < temp.Two_tokenTiles.Length; j++)
+                TokenData foundTokenData = tokensData.Find(x => x.userId.Equals(rootObject.table.users[i].id));
+                for (int j = 0; j < foundTokenData.Two_tokenTiles.Length; j++)
                 {
-                    int Tokenindex = temp.Two_tokenTiles[j];
-                    if (Tokenindex != -1 && Tokenindex != 56)
+                    int tile = foundTokenData.Two_tokenTiles[j];
+                    if (tile != -1 && tile != 56)
                     {
                         Game[i].Player[j].IsActive = true;
-                        Game[i].Player[j].Index = Tokenindex;
-                        Game[i].Player[j].transform.SetParent(Game[i].Way[Tokenindex].transform);
-                        SetChild.Instance.SetGridChild(Game[i].Way[Tokenindex]);
+                        Game[i].Player[j].Index = tile;
+                        Game[i].Player[j].transform.SetParent(Game[i].Way[tile].transform);
+                        SetChild.Instance.SetGridChild(Game[i].Way[tile]);
                     }
-                    else if (Tokenindex == 56)
+                    else if (tile == 56)
                     {
                         Game[i].Player[j].IsActive = true;
-                        Game[i].Player[j].Index = Tokenindex;
-                        Game[i].Player[j].transform.SetParent(Game[i].Way[Tokenindex].transform);
-                        SetChild.Instance.SetGridChild(Game[i].Way[Tokenindex]);
+                        Game[i].Player[j].Index = tile;
+                        Game[i].Player[j].transform.SetParent(Game[i].Way[tile].transform);
+                        SetChild.Instance.SetGridChild(Game[i].Way[tile]);
                         Game[i].Player[j].IsFinished = true;
                     }
-                    else if (Tokenindex == -1)
+                    else if (tile == -1)
                     {
                         Game[i].Player[j].transform.SetParent(TopUI);
                         Game[i].Player[j].SetMeAsStart();
@@ -2220,19 +2219,19 @@ public class TwoTokenGame : MonoBehaviour
     void NewOnMakeDiceRoll(SocketIOEvent e)
     {
         JSONNode node = JSONNode.Parse(e.data.ToString());
-        string s1 = (string)(node["room"]);
-        if (s1 != rootObject.table.room)
+        string room = (string)node["room"];
+        if (room != rootObject.table.room)
         {
             return;
         }
         SetTokens(node);
 
-        int playerIndex = int.Parse((string)(node["position"]));
+        int playerIndex = int.Parse((string)node["position"]);
         CurrentTurn = playerIndex;
 
         ReplaceDiceArray(node["dices_rolled"]);
 
-        DiceValue = int.Parse((string)(node["dice"]));
+        DiceValue = int.Parse((string)node["dice"]);
         // The rolled value is taken out of the pending list, which leaves only the dice still to
         // come. IndexOf returns -1 if the value is absent, and RemoveAt then throws.
         DiceArray.RemoveAt(DiceArray.IndexOf(DiceValue));
@@ -2265,14 +2264,14 @@ public class TwoTokenGame : MonoBehaviour
         JSONNode node = JSONNode.Parse(e.data.ToString());
 
         GameDefaults.MyLog("NewOnDiceRolled " + e.data.ToString());
-        string s1 = (string)(node["room"]);
-        if (s1 != rootObject.table.room)
+        string room = (string)node["room"];
+        if (room != rootObject.table.room)
         {
             return;
         }
         Debug.Log("NewOnDiceRolled :  " + e.data.ToString());
-        int playerIndex = int.Parse((string)(node["position"]));
-        int value = int.Parse((string)(node["dice_value"]));
+        int playerIndex = int.Parse((string)node["position"]);
+        int value = int.Parse((string)node["dice_value"]);
         StartCoroutine(DiceAnimation(playerIndex, value));
     }
 
@@ -2328,15 +2327,15 @@ public class TwoTokenGame : MonoBehaviour
     void NewOnMakeMove(SocketIOEvent e)
     {
         JSONNode node = JSONNode.Parse(e.data.ToString());
-        string s1 = (string)(node["room"]);
-        if (s1 != rootObject.table.room)
+        string room = (string)node["room"];
+        if (room != rootObject.table.room)
         {
             return;
         }
         ReplaceDiceArray(node["dices_rolled"]);
         LogInfo.text += "\nOnmake_move " + e.data.ToString();
 
-        int currentplayerId = int.Parse((string)(node["position"]));
+        int currentplayerId = int.Parse((string)node["position"]);
         CurrentTurn = currentplayerId;
         if (currentplayerId == LOCALPLAYERID)
         {
@@ -2420,19 +2419,19 @@ public class TwoTokenGame : MonoBehaviour
     {
         JSONNode node = JSONNode.Parse(e.data.ToString());
         GameDefaults.MyLog("move_made " + e.data.ToString());
-        if ((string)(node["room"]) != rootObject.table.room)
+        if ((string)node["room"] != rootObject.table.room)
         {
             return;
         }
 
         LogInfo.text += "\nmove_made " + e.data.ToString();
-        int playerindex = int.Parse((string)(node["player_index"]));
+        int playerindex = int.Parse((string)node["player_index"]);
         Debug.Log(" e.data.ToString() : " + e.data.ToString());
 
         GameDefaults.MyLog("player_index " + playerindex);
         GameDefaults.MyLog("DiceArray Count " + DiceArray.Count);
-        int tokenId = int.Parse((string)(node["token_index"]));
-        int dice_value = int.Parse((string)(node["dice_value"]));
+        int tokenId = int.Parse((string)node["token_index"]);
+        int dice_value = int.Parse((string)node["dice_value"]);
         GameDefaults.MyLog("## token_index " + tokenId + " dice_value " + dice_value);
         StartCoroutine(OtherMovePlayerAuto(tokenId, dice_value, playerindex));
 
@@ -2613,12 +2612,12 @@ public class TwoTokenGame : MonoBehaviour
         int emojiid = int.Parse(ExtensionMethods.JsonToString(e.data.GetField("emoji_index").ToString()));
 
         GameDefaults.MyLog("position " + position + "emojiid " + emojiid);
-        GameObject obj = Instantiate(EmojiPrefab);
-        obj.GetComponent<EmojiAnimation>().sprites = Emojis[emojiid].sprites;
-        obj.transform.SetParent(EmojiParent);
-        obj.transform.position = Game[position].EmojiPos.position;
-        obj.transform.localScale = Vector3.one;
-        obj.SetActive(true);
+        GameObject emoji = Instantiate(EmojiPrefab);
+        emoji.GetComponent<EmojiAnimation>().sprites = Emojis[emojiid].sprites;
+        emoji.transform.SetParent(EmojiParent);
+        emoji.transform.position = Game[position].EmojiPos.position;
+        emoji.transform.localScale = Vector3.one;
+        emoji.SetActive(true);
     }
 
     void Onlife_deduct(SocketIOEvent e)
@@ -2692,12 +2691,11 @@ public class TwoTokenGame : MonoBehaviour
                 // to start.
                 for (int j = P.Index; j >= 0; j--)
                 {
-                    Vector3 temp = Game[P.PlayerID].Way[j].transform.position;
-                    P.transform.position = temp;
+                    P.transform.position = Game[P.PlayerID].Way[j].transform.position;
                     yield return new WaitForSeconds(0.03f);
                 }
                 yield return new WaitForSeconds(0.1f);
-                P.transform.transform.GetComponent<RectTransform>().sizeDelta = new Vector2(110, 110);
+                P.transform.GetComponent<RectTransform>().sizeDelta = new Vector2(110, 110);
                 P.SetMeAsStart();
                 yield return new WaitForSeconds(1f);
                 P.Gesture.Change_Gesture(GestureType.Sad, 8f);
@@ -3088,12 +3086,12 @@ public class TwoTokenGame : MonoBehaviour
             GameDefaults.MyLog("send_emoji " + e.ToString());
         });
         EmojiUI.SetActive(false);
-        GameObject GOB = Instantiate(EmojiPrefab);
-        GOB.GetComponent<EmojiAnimation>().sprites = Emojis[index].sprites;
-        GOB.transform.SetParent(EmojiParent);
-        GOB.transform.position = Game[LOCALPLAYERID].EmojiPos.position;
-        GOB.transform.localScale = Vector3.one;
-        GOB.SetActive(true);
+        GameObject emoji = Instantiate(EmojiPrefab);
+        emoji.GetComponent<EmojiAnimation>().sprites = Emojis[index].sprites;
+        emoji.transform.SetParent(EmojiParent);
+        emoji.transform.position = Game[LOCALPLAYERID].EmojiPos.position;
+        emoji.transform.localScale = Vector3.one;
+        emoji.SetActive(true);
 
     }
 
