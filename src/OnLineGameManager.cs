@@ -2058,7 +2058,7 @@ public class OnLineGameManager : MonoBehaviour
 			if (rootObject.table.users[j].is_active && !rootObject.table.users[j].is_left)
 			{
 				// The seat's tiles are found by its user id, whatever the order of tokensData.
-				TokenData foundTokenData = tokensData.Find((TokenData x) => x.userId.Equals(rootObject.table.users[j].id));
+				TokenData foundTokenData = tokensData.Find(x => x.userId.Equals(rootObject.table.users[j].id));
 				for (int k = 0; k < foundTokenData.tokenTiles.Length; k++)
 				{
 					int tile = foundTokenData.tokenTiles[k];
